@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component, used only by its presence.
+/// </summary>
+public class DynamicTag : MonoBehaviour {
+	
+	
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no behaviour of its own.
+/// </summary>
+public class ExitDialog : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+	
+	}
+
+
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Settings panel driven by an Animator. The music and sound toggles show their on or off state
+/// through `interactable`.
+/// </summary>
+public class SettingsPanel : Singleton<SettingsPanel>
+{
+    public Button[] panelButtons;
+    public Selectable music;
+    public Selectable sound;
+    public GameObject help;
+    public Button playButton;
+
+    private Animator animator;
+
+    private void LockPanelButtons(bool isLock)
+    {
+        if (panelButtons != null)
+        {
+            foreach (var item in panelButtons)
+            {
+                item.interactable = !isLock;
+            }
+        }
+    }
+
+    public bool isOpen()
+    {
+        return animator.GetBool("open");
+    }
+
+    public void OnSettings()
+    {
+        
+        // `playOpen` is the state after the toggle. The same value goes to GameController and to
+        // the button lock, so the other panel buttons are locked while the panel is open.
+        bool playOpen = !animator.GetBool("isOpen");
+        GameController.instance.isSettingsOpen = playOpen;
+
+
+        animator.SetBool("isOpen", !animator.GetBool("isOpen"));
+        LockPanelButtons(playOpen);
+    }
+
+    public void Close()
+    {
+        bool playOpen = false;
+        GameController.instance.isSettingsOpen = playOpen;
+        animator.SetBool("isOpen", playOpen);
+    }
+
+    public void EnablePlayButton()
+    {
+        playButton.interactable = true;
+    }
+
+    public void Open()
+    {
+        
+        bool playOpen = true; 
+        GameController.instance.isSettingsOpen = playOpen;
+        animator.SetBool("open", playOpen);
+    }
+
+    void UpdatePanel()
+    {
+        // A toggle is shown as non-interactable while its setting is off.
+        music.interactable = PlayerData.isMusik;
+        sound.interactable = PlayerData.isSound;
+
+        if (help != null)
+        {
+            // Help is hidden only below level 3 of train_world. Every other level and world shows
+            // it.
+            if (GameController.curLevel < 3 && GameController.curWorld == eGameWorld.train_world)
+            {
+                help.SetActive(false);
+            }
+            else
+            {
+                help.SetActive(true);
+            }
+        }
+    }
+
+    public void OnMusic()
+    {
+        PlayerData.isMusik = !PlayerData.isMusik;
+
+        SoundManager.instance.PlayMusik(PlayerData.isMusik);
+        UpdatePanel();
+    }
+
+    public void OnSound()
+    {
+        PlayerData.isSound = !PlayerData.isSound;
+        UpdatePanel();
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        
+        UpdatePanel();
+        animator = GetComponent<Animator>();
+        
+        // When either object is missing, GameController's flag keeps its previous value.
+        if (animator != null && GameController.instance != null)
+        {
+            GameController.instance.isSettingsOpen = animator.GetBool("open");
+        }
+    }
+	
+}
