@@ -9,7 +9,7 @@ public class EventManager {
 	public delegate void dfnObj (object arg);
 	static List <EventObj> subscribers;
 	
-	public static void SetEvent (string name, object arg) {
+	public static void SetEvent (string name, object arg = null) {
 		if (subscribers != null) {
 			foreach (EventObj obj in subscribers) {
 				if (obj.name == name && obj.cbfn != null) {

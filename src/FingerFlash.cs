@@ -8,7 +8,7 @@ public class FingerFlash : MonoBehaviour {
 	void OnStartMoveButton (object arg) {
 		DurectionTruck button = (DurectionTruck)arg;
 		switch (button) {
-		case DurectionTruck.UP:
+		case DurectionTruck.up:
 			EventManager.Unsubscribe(GameUIHandle.eOnStartMoveButton,OnStartMoveButton);
 			Destroy(gameObject);
 			break;

@@ -6,6 +6,7 @@ using UnityEngine;
 public enum LevelsWorlds //types of params space
 {
     simple,
+    GroundWorld = simple,
     underwater,
     space,
     sQuest
@@ -25,15 +26,6 @@ public struct LastOpenedLevelType
 {
     public LevelsWorlds world;
     public int level;
-}
-
-public enum GOType // objects type on the game field
-{
-    line,
-    figure,
-    truck,
-    cargo,
-    star
 }
 
 public enum DurectionTruck

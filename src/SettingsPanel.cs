@@ -72,9 +72,9 @@ public class SettingsPanel : Singleton<SettingsPanel>
 
         if (help != null)
         {
-            // Help is hidden only below level 3 of train_world. Every other level and world shows
+            // Help is hidden only below level 3 of the ground world. Every other level and world shows
             // it.
-            if (GameController.curLevel < 3 && GameController.curWorld == eGameWorld.train_world)
+            if (GameController.curLevel < 3 && GameController.curWorld == LevelsWorlds.simple)
             {
                 help.SetActive(false);
             }

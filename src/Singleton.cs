@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Singleton<T> : MonoBehaviour
+public partial class Singleton<T> : MonoBehaviour
 where T : MonoBehaviour
 {
     private static T _instance;
