@@ -15,6 +15,14 @@ public class Commands
 {
 	static readonly Assembly game = typeof(GameController).Assembly;
 
+	/// <summary>Runs one frame, and one more when it loaded a scene, so the new scene has started.</summary>
+	public static void Frame()
+	{
+		string scene = EngineHost.activeScene;
+		EngineHost.Frame();
+		if (EngineHost.activeScene != scene) EngineHost.Frame();
+	}
+
 	public void Run(string line)
 	{
 		string[] p = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -23,11 +31,11 @@ public class Commands
 		{
 			case "scene":
 				SceneManager.LoadScene(p[1]);
-				EngineHost.Frame();
+				Frame();
 				break;
 			case "click":
 				Click(p[1], p.Length > 2 ? string.Join(" ", p, 2, p.Length - 2) : null);
-				EngineHost.Frame();
+				Frame();
 				break;
 			case "down":
 			case "drag":
@@ -36,7 +44,7 @@ public class Commands
 				break;
 			case "key":
 				EngineHost.PressKey(KeyCode.Escape);
-				EngineHost.Frame();
+				Frame();
 				break;
 			case "wait":
 				EngineHost.Frames((int)Math.Ceiling(F(p[1]) * 60f));
@@ -63,7 +71,7 @@ public class Commands
 	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
 		EngineHost.SetMouse(new Vector3(screen.x, screen.y, 0f), kind == "down", kind == "up");
-		EngineHost.Frame();
+		Frame();
 	}
 
 	/// <summary>An active scene object by name, "(Clone)" optional.</summary>
@@ -125,12 +133,13 @@ public class Commands
 			+ ")  stars " + GameController.countStars + "  gold stars " + PlayerData.goldStars);
 		foreach (GameObject go in EngineHost.SceneObjects())
 		{
-			if (go.transform.parent == null && go.activeInHierarchy && go.hideFlags == HideFlags.None) Describe(go, 0, sb);
+			if (go.transform.parent == null && go.activeInHierarchy && go.hideFlags == HideFlags.None) sb.Append(Describe(go, 0));
 		}
 		return sb.ToString();
 	}
 
-	static void Describe(GameObject go, int depth, StringBuilder sb)
+	/// <summary>An object's line and its children's, leaving out what has nothing to see.</summary>
+	static string Describe(GameObject go, int depth)
 	{
 		List<string> parts = new List<string>();
 		foreach (Component c in go.GetComponents<Component>())
@@ -143,15 +152,21 @@ public class Commands
 			else if (c is Animator an) parts.Add("animator " + string.Join(" ", new[] { "open", "isOpen" }.Select(n => n + "=" + an.GetBool(n))));
 			else if (c is ScrollRect sr) parts.Add(string.Format(CultureInfo.InvariantCulture, "page position {0:F2}", sr.horizontalNormalizedPosition));
 			else if (c is Image img && img.color.a < 0.999f) parts.Add(string.Format(CultureInfo.InvariantCulture, "alpha {0:F2}", img.color.a));
+			else if (c is Image dim && dim.color.r + dim.color.g + dim.color.b < 2.99f) parts.Add("dim");
 			else if (c is SpriteRenderer spr && go.GetComponent<Rigidbody2D>() == null && go.GetComponent<Collider2D>() != null)
 				parts.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:F2}, {1:F2})", go.transform.position.x, go.transform.position.y));
 		}
+		StringBuilder children = new StringBuilder();
+		foreach (Transform child in go.transform)
+		{
+			if (child.gameObject.activeSelf) children.Append(Describe(child.gameObject, depth + 1));
+		}
+		bool visible = parts.Count > 0 || go.GetComponent<Graphic>() != null || go.GetComponent<Renderer>() != null;
+		if (!visible && children.Length == 0) return "";
+		StringBuilder sb = new StringBuilder();
 		sb.Append(new string(' ', depth * 2)).Append(go.name);
 		if (parts.Count > 0) sb.Append("  ").Append(string.Join("  ", parts));
 		sb.AppendLine();
-		foreach (Transform child in go.transform)
-		{
-			if (child.gameObject.activeSelf) Describe(child.gameObject, depth + 1, sb);
-		}
+		return sb.Append(children).ToString();
 	}
 }

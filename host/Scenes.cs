@@ -366,7 +366,8 @@ public static class Scenes
 		}
 		else
 		{
-			for (int i = 0; i < 3; i++)
+			// A level starts with 5 stars and can collect its own: room for 8.
+			for (int i = 0; i < 8; i++)
 			{
 				GameObject star = UI("Star" + (i + 1), wd.stars.transform);
 				GameStar gs = star.AddComponent<GameStar>();

@@ -8,6 +8,7 @@ public class ButtonBuy : MonoBehaviour
 {
 	void Start()
 	{
+        EventManager.Subscribe(PurchaseUI.eOnBillingEnable, OnBillingEnable);
         UpdateView();
 	}
 
@@ -23,10 +24,12 @@ public class ButtonBuy : MonoBehaviour
 
 	void OnDestroy()
 	{
+        EventManager.Unsubscribe(PurchaseUI.eOnBillingEnable, OnBillingEnable);
 	}
 
 	void UpdateView()
 	{
         Button button = GetComponent<Button>();
+        button.interactable = PurchaseUI.instance.IsStoreReady();
 	}
 }

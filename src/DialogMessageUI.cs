@@ -8,10 +8,11 @@ public class DialogMessageUI : MonoBehaviour
 	public Text buttonBlueText;
 
 	/// <summary>
-	/// Each call replaces both button labels with the strings given.
+	/// Each call replaces the message and both button labels with the strings given.
 	/// </summary>
 	public void ShowMessage( string msg, string buttonGrayMsg, string buttonBlueMsg )
 	{
+		dialogText.text = msg;
 		buttonGrayText.text = buttonGrayMsg;
 		buttonBlueText.text = buttonBlueMsg;
 	}

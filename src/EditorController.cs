@@ -91,11 +91,11 @@ public class EditorController : Singleton<EditorController> {
 
 	IEnumerator coChangeEditValue (int type) {
 
-		// isEdit is set just before the check, so the wait always happens once and nothing
-		// repeats.
+		// Steps the parameter every 0.1 s while the button is held.
 		isEdit = true;
 		
-		if (isEdit) {
+		while (isEdit) {
+			StepParameter((EditParametersType)type);
 			yield return new WaitForSeconds(0.1f);
 		}
 	}

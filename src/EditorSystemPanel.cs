@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
+using UnityEngine.SceneManagement;
+using System.IO;
 
 /// <summary>
 /// Side panel sliding between two anchored x positions.
@@ -51,16 +53,27 @@ public class EditorSystemPanel : MonoBehaviour {
 		yield return 0;
 	}
 
+	/// <summary>
+	/// Writes the scene's level shapes as the current level's file, where LevelLoader reads it.
+	/// </summary>
 	public void OnButtonSave () {
 		StartCoroutine(coSave());
+		GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
+		level.Build();
+		string path = Path.Combine(Application.dataPath, "Resources", LevelLoader.GetLevelPath(GameController.curLevel, GameController.curWorld) + ".json");
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, JsonUtility.ToJson(level, true));
 	}
 
 	public void OnButtonLoad () {
+		LevelLoader.LoadLevel(GameController.curLevel, GameController.curWorld);
 	}
 
 	public void OnButtonReset () {
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	public void OnButtonExit () {
+		SceneManager.LoadScene("StartScene");
 	}
 }

@@ -119,6 +119,7 @@ public class GameAnalitics : MonoBehaviour {
 	}
 
 	public static void OnRestore() {
+		Analytics.CustomEvent("OnRestore", new Dictionary<string, object>());
 	}
 
 	public static void EventBilling(string product) {

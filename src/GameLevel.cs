@@ -4,7 +4,12 @@ public class GameLevel : ScriptableObject {
 	public StaticShape[] levelShapes;
 
 	private StaticShape ToShape(GameObject go) {
-		return new StaticShape();
+		StaticShape shape = new StaticShape();
+		shape.prefabPath = go.name.Replace("(Clone)", "");
+		shape.position = go.transform.position;
+		shape.rotation = go.transform.rotation.eulerAngles;
+		shape.scale = go.transform.localScale;
+		return shape;
 	}
 
 	/// <summary>

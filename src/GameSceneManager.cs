@@ -27,6 +27,7 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 	}
 
 	public void OnDiskButton() {
+		Singleton<DiskDialog>.instance.Show(true);
 	}
 
 	private IEnumerator coOnGameEnd() {

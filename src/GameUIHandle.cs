@@ -144,11 +144,12 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 
 	public void OnButtonShare() {
+		Singleton<Screenshoot>.instance.SaveScreenhot();
 		ShareImage.Share();
 	}
 
 	private bool IsVideoAdsReady() {
-		return false;
+		return AdsController.instance.IsHaveAds();
 	}
 
 	public void ShowVideoAds() {
@@ -173,7 +174,6 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 		PlaySoundButtonClick();
 		askDialog.SetActive(false);
 
-		// IsVideoAdsReady always returns false, so the error dialog is the branch that runs.
 		if (isok) {
 			if (IsVideoAdsReady()) {
 				GameAnalitics.EventTouchHelp(GameController.curLevel, true);

@@ -22,6 +22,7 @@ public class HelpDialog : MonoBehaviour {
 	}
 
 	private void SetHelpSprite() {
+		youtubeHit.SetActive(IsHaveYoutubeHit());
 		Singleton<DrawHelpLines>.instance.Draw(GameController.curLevel);
 	}
 

@@ -9,7 +9,14 @@ public class LevelLoader {
 		return "Levels/" + world.ToString () + "/" + level.ToString ();
 	}
 
+	/// <summary>
+	/// A scene that already holds level shapes keeps them: the quest scene's GameController and
+	/// GameSceneManager both ask for its level.
+	/// </summary>
 	public static void LoadLevel(int level, LevelsWorlds world) {
+		if (GameObject.FindGameObjectsWithTag ("LevelShape").Length > 0) {
+			return;
+		}
 		string path = GetLevelPath (level, world);
 		GameLevel gameLevel = Resources.Load<GameLevel> (path);
 		if (gameLevel == null) {

@@ -9,7 +9,11 @@ using UnityEngine.UI;
 /// Modal overlay. Its own Image is faded in and set to block raycasts while a dialog or the shop is
 /// open.
 /// </summary>
-public class PurchaseUI:Singleton<PurchaseUI> {
+public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
+
+	public static string eOnBilling = "OnBilling";
+	public static string eOnBillingEnable = "OnBillingEnable";
+	public static string eOnBillingDataUpdate = "OnBillingDataUpdate";
 
 	private Image background;
 	public GameObject shop;
@@ -22,6 +26,79 @@ public class PurchaseUI:Singleton<PurchaseUI> {
 
 	public float fadeOnActive = 0.5f;
 	public float fadeDuration = 1f;
+
+	private mStoreInventory inventory = new mStoreInventory();
+	private IStoreController storeController;
+	private IExtensionProvider storeExtensions;
+
+	/// <summary>
+	/// The shop's packs are the inventory's items, in order: pack 0 turns ads off, the others
+	/// add their count of gold stars.
+	/// </summary>
+	void Start() {
+
+		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+		foreach (string id in inventory.items.Keys) {
+			builder.AddProduct(id, id == mStoreInventory.SHOP_PACK_0_ID ? ProductType.NonConsumable : ProductType.Consumable);
+		}
+		UnityPurchasing.Initialize(this, builder);
+	}
+
+	public bool IsStoreReady() {
+
+		return storeController != null;
+	}
+
+	public string GetPrice(int pack) {
+
+		float[] prices = { 0f, mStoreInventory.SHOP_PACK_1_PRICE, mStoreInventory.SHOP_PACK_2_PRICE, mStoreInventory.SHOP_PACK_3_PRICE, mStoreInventory.SHOP_PACK_4_PRICE };
+		return prices[pack] > 0f ? "$" + prices[pack].ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
+	}
+
+	public void Buy(int pack) {
+
+		storeController.InitiatePurchase(new System.Collections.Generic.List<string>(inventory.items.Keys)[pack]);
+	}
+
+	public void RestorePurchases() {
+
+		storeExtensions.GetExtension<IAppleExtensions>().RestoreTransactions(result => GameAnalitics.OnRestore());
+	}
+
+	public void OnInitialized(IStoreController controller, IExtensionProvider extensions) {
+
+		storeController = controller;
+		storeExtensions = extensions;
+		EventManager.SetEvent(eOnBillingEnable);
+		EventManager.SetEvent(eOnBillingDataUpdate);
+	}
+
+	public void OnInitializeFailed(InitializationFailureReason error) {
+
+		Debug.Log("Billing unavailable: " + error);
+	}
+
+	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e) {
+
+		string id = e.purchasedProduct.definition.id;
+		if (id == mStoreInventory.SHOP_PACK_0_ID) {
+			PlayerData.isAds = false;
+		}
+		PlayerData.goldStars += inventory.items[id];
+		PlayerData.isHaveBilling = true;
+		GameAnalitics.EventBilling(id);
+		EventManager.SetEvent(eOnBilling);
+		return PurchaseProcessingResult.Complete;
+	}
+
+	public void OnPurchaseFailed(Product product, PurchaseFailureReason reason) {
+
+		GameAnalitics.OnBillingError(product.definition.id, (int)reason);
+		if (isEnabled == false) {
+			Enable();
+		}
+		errorDialog.SetActive(true);
+	}
 
 	public void OnUseStar() {
 
@@ -123,11 +200,12 @@ public class PurchaseUI:Singleton<PurchaseUI> {
 	}
 
 	/// <summary>
-	/// Only hides the dialog; the background stays dimmed and keeps blocking input.
+	/// Hides the dialog and runs the action ShowDialog stored; the background stays dimmed.
 	/// </summary>
 	public void OnDialogButtonBlue() {
 
 		dialog.gameObject.SetActive(false);
+		OnBlueButton();
 	}
 
 	public void OnShopExit() {

@@ -42,6 +42,6 @@ public class Screenshoot:Singleton<Screenshoot> {
 	}
 
 	public void SaveScreenhot() {
-
+		File.WriteAllBytes(ShareImage.imagePath, tex.EncodeToJPG());
 	}	
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 public class ShareImage : MonoBehaviour {
 
     /// <summary>
-    /// Fixed file name under persistentDataPath. Share sends whatever file is at this path and
-    /// never writes it.
+    /// Fixed file name under persistentDataPath. Share sends the file Screenshoot.SaveScreenhot
+    /// writes there.
     /// </summary>
     public static string imagePath = Application.persistentDataPath + "/"+ "share.jpg";
 

@@ -17,6 +17,7 @@ public class ShopDialog : Singleton<ShopDialog> {
     {
         if (!PlayerData.isHaveBilling)
         {
+            PurchaseUI.instance.RestorePurchases();
         }
     }
 
@@ -73,6 +74,8 @@ public class ShopDialog : Singleton<ShopDialog> {
 
 	public void OnShopButton(int i)
     {
+        GameAnalitics.OnClickBuy(i);
+        PurchaseUI.instance.Buy(i);
     }
 	
 }

@@ -14,14 +14,18 @@ public class ShowPrice : MonoBehaviour {
 
     void OnEnable()
     {
+        EventManager.Subscribe(PurchaseUI.eOnBillingDataUpdate, OnBillingDataUpdate);
+        OnBillingDataUpdate(null);
     }
 
     void OnBillingDataUpdate(object arg)
     {
+        GetComponent<Text>().text = PurchaseUI.instance.GetPrice(indx);
     }
 
     void OnDestroy()
     {
+        EventManager.Unsubscribe(PurchaseUI.eOnBillingDataUpdate, OnBillingDataUpdate);
     }
 
 }

@@ -78,6 +78,7 @@ public class SoundManager : MonoBehaviour {
             // from 0 to Length - 1.
             currentTrack = Random.Range(0, music.Length);
             music[currentTrack].Play();
+            Invoke("PlayNewMusic", music[currentTrack].clip.length);
         }
         else
         {

@@ -189,6 +189,7 @@ public class WorldsSceneUI : Singleton<WorldsSceneUI>
 
     void Start()
     {
+        EventManager.Subscribe(PurchaseUI.eOnBilling, OnBilling);
         // Worlds whose threshold earned stars alone reach are unlocked before any icon is drawn.
         if (PlayerData.isUWLock && PlayerData.AllPlayerStarsCount() >= countStars2UnlockUnderwater)
         {
@@ -240,6 +241,7 @@ public class WorldsSceneUI : Singleton<WorldsSceneUI>
 
     void OnDestroy()
     {
+        EventManager.Unsubscribe(PurchaseUI.eOnBilling, OnBilling);
     }
 
 }

@@ -34,6 +34,8 @@ namespace UnityEngine
 		public static string activeScene { get; private set; } = "";
 		public static bool QuitRequested { get; internal set; }
 		public static bool Echo = true;
+		/// <summary>The store stand-in answers unpaid; only a test's own call sets this to make it pay.</summary>
+		public static bool StorePays;
 		public static readonly List<string> Output = new List<string>();
 		public static readonly List<string> Errors = new List<string>();
 
@@ -116,6 +118,7 @@ namespace UnityEngine
 			pendingScene = null;
 			mouseDown = mouseHeld = mouseUp = false;
 			QuitRequested = false;
+			StorePays = false;
 			Output.Clear();
 			Errors.Clear();
 		}

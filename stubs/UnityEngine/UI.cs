@@ -183,8 +183,3 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) : base(className) { }
 	}
 }
-
-namespace UnityEngine.Purchasing
-{
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-}
