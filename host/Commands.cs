@@ -47,7 +47,14 @@ public class Commands
 				Frame();
 				break;
 			case "wait":
-				EngineHost.Frames((int)Math.Ceiling(F(p[1]) * 60f));
+				// Paced at 60 frames a second, as the player runs, so network answers arrive in time.
+				System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+				for (int i = 0; i < (int)Math.Ceiling(F(p[1]) * 60f) && !EngineHost.QuitRequested; i++)
+				{
+					EngineHost.Frame();
+					int ahead = (int)((i + 1) * 1000 / 60 - clock.ElapsedMilliseconds);
+					if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+				}
 				break;
 			case "move":
 				Find(p[1]).transform.position = new Vector3(F(p[2]), F(p[3]), Find(p[1]).transform.position.z);
@@ -100,7 +107,14 @@ public class Commands
 		object receiver;
 		if (type == null)
 		{
-			receiver = EngineHost.SceneObjects().First(g => g.name == typeName);
+			GameObject go = EngineHost.SceneObjects().First(g => g.name == typeName);
+			Toggle toggle = go.GetComponent<Toggle>();
+			if (methodName == "isOn" && toggle != null)
+			{
+				toggle.isOn = bool.Parse(arg);
+				return;
+			}
+			receiver = go;
 			type = typeof(GameObject);
 		}
 		else
@@ -113,7 +127,14 @@ public class Commands
 		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.First(mi => mi.Name == methodName && mi.GetParameters().Length == (arg == null ? 0 : 1));
 		object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-		m.Invoke(receiver, args);
+		try
+		{
+			m.Invoke(receiver, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			throw e.InnerException;
+		}
 	}
 
 	static object Convert(string arg, Type type)
@@ -149,6 +170,7 @@ public class Commands
 			else if (c is Selectable s) parts.Add(s.interactable ? "[button]" : "[button, disabled]");
 			else if (c is LineRenderer lr && lr.enabled) parts.Add("line of " + lr.positionCount + " points");
 			else if (c is Rigidbody2D rb) parts.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:F2}, {1:F2}) mass {2:F3}{3}", go.transform.position.x, go.transform.position.y, rb.mass, rb.velocity.magnitude > 0.001f ? " velocity " + rb.velocity : ""));
+			else if (c is WheelJoint2D wheel) parts.Add(string.Format(CultureInfo.InvariantCulture, "motor {0:F0}", wheel.motor.motorSpeed));
 			else if (c is Animator an) parts.Add("animator " + string.Join(" ", new[] { "open", "isOpen" }.Select(n => n + "=" + an.GetBool(n))));
 			else if (c is ScrollRect sr) parts.Add(string.Format(CultureInfo.InvariantCulture, "page position {0:F2}", sr.horizontalNormalizedPosition));
 			else if (c is Image img && img.color.a < 0.999f) parts.Add(string.Format(CultureInfo.InvariantCulture, "alpha {0:F2}", img.color.a));
@@ -156,6 +178,17 @@ public class Commands
 			else if (c is SpriteRenderer spr && go.GetComponent<Rigidbody2D>() == null && go.GetComponent<Collider2D>() != null)
 				parts.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:F2}, {1:F2})", go.transform.position.x, go.transform.position.y));
 		}
+		if (!(go.transform is RectTransform) && go.GetComponent<Collider2D>() != null)
+		{
+			Vector3 scale = go.transform.localScale;
+			float turn = go.transform.rotation.eulerAngles.z;
+			if (scale != Vector3.one) parts.Add(string.Format(CultureInfo.InvariantCulture, "size ({0:F2}, {1:F2})", scale.x, scale.y));
+			if (Mathf.Abs(turn) > 0.01f) parts.Add(string.Format(CultureInfo.InvariantCulture, "turned {0:F1}", turn));
+			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+			if (sprite != null && sprite.color == Color.green) parts.Add("(selected)");
+		}
+		if (go.GetComponent<EditorSystemPanel>() != null || go.GetComponent<ObjectPanel>() != null || go.GetComponent<SettingsPanelType2>() != null)
+			parts.Add(string.Format(CultureInfo.InvariantCulture, "panel at x {0:F0}", ((RectTransform)go.transform).anchoredPosition.x));
 		StringBuilder children = new StringBuilder();
 		foreach (Transform child in go.transform)
 		{

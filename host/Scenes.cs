@@ -351,7 +351,7 @@ public static class Scenes
 		controller.helpDialog = help.GetComponent<Image>();
 		HelpDialog hd = help.AddComponent<HelpDialog>();
 		help.AddComponent<HelpPanel>();
-		hd.youtubeHit = At(Go("YoutubeLogo", help.transform, typeof(BoxCollider2D)), 7.5f, 4f);
+		hd.youtubeHit = At(Go("YoutubeLogo", help.transform, typeof(SpriteRenderer), typeof(BoxCollider2D)), 7.5f, 4f);
 		hd.youtubeHit.AddComponent<YoutubeLogo>().youtubeurl = "https://www.youtube.com/watch?v=hint-level-1";
 		Btn("CloseButton", help.transform, "Close");
 
