@@ -117,6 +117,10 @@ public class Commands
 			receiver = go;
 			type = typeof(GameObject);
 		}
+		else if (type.GetMethods(BindingFlags.Static | BindingFlags.Public).Any(mi => mi.Name == methodName))
+		{
+			receiver = null;
+		}
 		else
 		{
 			receiver = EngineHost.SceneObjects()
@@ -124,7 +128,7 @@ public class Commands
 				.Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 			if (receiver == null) throw new ArgumentException("no active " + typeName);
 		}
-		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
 			.First(mi => mi.Name == methodName && mi.GetParameters().Length == (arg == null ? 0 : 1));
 		object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
 		try

@@ -57,8 +57,7 @@ public class GameController : Singleton<GameController> {
 
 	/// <summary>
 	/// Win sequence: show digits 1..3, each waiting for EndCounter to report it finished; a drop
-	/// off the target cuts every remaining wait short, yet the loop still runs to the end and the
-	/// level is still recorded as won.
+	/// off the target stops the count, and the level is not won.
 	/// </summary>
 	private System.Collections.IEnumerator EndTheGame() {
 		isDropTarget = false;
@@ -70,6 +69,7 @@ public class GameController : Singleton<GameController> {
 			while (!isEndShowDigit && !isDropTarget) {
 				yield return 0;
 			}
+			if (isDropTarget) yield break;
 		}
 		Singleton<Screenshoot>.instance.grab = true;
 		GameAnalitics.EventEndLevel(curLevel);

@@ -123,16 +123,29 @@ namespace UnityEngine
 			Errors.Clear();
 		}
 
+		/// <summary>A new run of the program: a fresh player that reads PlayerPrefs back from their file.</summary>
+		public static void Restart()
+		{
+			Reset();
+			PlayerPrefs.Unload();
+		}
+
 		public static void Frame()
 		{
 			frameCount++;
-			foreach (MonoBehaviour mb in Behaviours())
+			// Objects made by a Start get their own Start before the first Update, as in the player.
+			for (bool any = true; any; )
 			{
-				if (!mb.started && mb.awoken && mb.isActiveAndEnabled)
+				any = false;
+				foreach (MonoBehaviour mb in Behaviours())
 				{
-					mb.started = true;
-					object r = Send(mb, "Start");
-					if (r is IEnumerator e) mb.StartCoroutine(e);
+					if (!mb.started && mb.awoken && mb.isActiveAndEnabled)
+					{
+						any = true;
+						mb.started = true;
+						object r = Send(mb, "Start");
+						if (r is IEnumerator e) mb.StartCoroutine(e);
+					}
 				}
 			}
 			if (mouseDown) SendMouseDown();
