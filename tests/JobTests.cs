@@ -1,5 +1,12 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -191,5 +198,282 @@ public class JobTests : GameTest
 		Wait(3.5f);
 		Assert.Equal("3", One<EndGameCounter>().GetComponent<Text>().text);
 		Assert.True(One<DrawLineManager>().lockInput);
+	}
+
+	[Fact]
+	public void NextRestartHomeAndTheBackKeyLeaveTheLevel()
+	{
+		PlayLevel(LevelsWorlds.simple, 1);
+		Click("GameUIHandle.OnButtonNext");
+		Assert.Equal(2, GameController.curLevel);
+		Assert.Equal("GameLevelScene", EngineHost.activeScene);
+		Click("GameUIHandle.OnButtonRestart");
+		Assert.Equal(1, GameController.countRestarts);
+		Assert.True(Printed("[analytics] RestartLevel {level=2}"));
+		One<GameController>().ShowHelpDialod(true);
+		Key();
+		Assert.False(Active("HelpDialog"));
+		Assert.Equal("GameLevelScene", EngineHost.activeScene);
+		Key();
+		Assert.Equal("LevelsScene", EngineHost.activeScene);
+		Click("LevelsUIHandle.OnButtonLevel", "1");
+		Click("GameUIHandle.OnButtonHome");
+		Assert.Equal("LevelsScene", EngineHost.activeScene);
+	}
+
+	[Fact]
+	public void HelpAfterTheVideoDrawsTheHintLinesAndEditedHintsAreSavedPerLevel()
+	{
+		PlayLevel(LevelsWorlds.simple, 1);
+		string file = Path.Combine(Application.dataPath, "Resources", "HelpLines", "77.json");
+		try
+		{
+			One<DrawLineManager>().editHelpMode = true;
+			Stroke(-4f, 3f, -3f, 3f, -2f, 3.5f);
+			One<RecorderDrawLines>().SaveLines(77);
+			One<DrawLineManager>().editHelpMode = false;
+
+			Click("GameUIHandle.OnButtonHelp");
+			Assert.True(Active("AskVideoDialog"));
+			Click("GameUIHandle.ShowVideoAds");
+			Wait(0.3f);
+			Assert.True(Active("HelpDialog"));
+			Assert.False(Active("AskVideoDialog"));
+			Assert.NotEmpty(GameObject.FindGameObjectsWithTag("HelpLines"));
+			Assert.True(Active("YoutubeLogo"));
+			Click("GameUIHandle.OnCloseHelp");
+			Assert.Empty(GameObject.FindGameObjectsWithTag("HelpLines"));
+
+			One<DrawHelpLines>().Draw(77);
+			Assert.Single(GameObject.FindGameObjectsWithTag("HelpLines"));
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void SettingsPanelOpensTogglesSoundAndHidesHelpOnEarlyGroundLevels()
+	{
+		PlayLevel(LevelsWorlds.simple, 1);
+		SettingsPanel panel = One<SettingsPanel>();
+		Assert.False(panel.help.activeSelf);
+		Click("SettingsPanel.OnSettings");
+		Assert.True(panel.GetComponent<Animator>().GetBool("isOpen"));
+		Assert.True(One<GameController>().isSettingsOpen);
+		Click("SettingsPanel.OnSound");
+		Assert.False(PlayerData.isSound);
+		Assert.False(panel.sound.interactable);
+		Click("SettingsPanel.OnSettings");
+		Assert.False(panel.GetComponent<Animator>().GetBool("isOpen"));
+
+		PlayLevel(LevelsWorlds.underwater, 1);
+		SettingsPanelType2 slide = One<SettingsPanelType2>();
+		Click("SettingsPanelType2.SwitchState");
+		Wait(0.5f);
+		Assert.NotEqual(0f, slide.buttonSettings.rotation.eulerAngles.z);
+		Wait(0.6f);
+		Assert.Equal(0f, slide.GetComponent<RectTransform>().anchoredPosition.x);
+	}
+
+	[Fact]
+	public void RecordToggleStartsAndStopsTheRecorderAndThePlayButtonsFollow()
+	{
+		PlayLevel(LevelsWorlds.simple, 1);
+		GameUIHandle ui = One<GameUIHandle>();
+		ui.recButtonState.isOn = true;
+		Click("GameUIHandle.OnButtonRecord");
+		Assert.True(Everyplay.IsRecording());
+		ui.recButtonState.isOn = false;
+		Click("GameUIHandle.OnButtonRecord");
+		Assert.False(Everyplay.IsRecording());
+		Assert.True(One<SettingsPanel>().playButton.interactable);
+		Click("GameUIHandle.OnButtonPlay");
+		Assert.True(Printed("[everyplay] play last recording"));
+		Click("GameUIHandle.OnButtonShow");
+		Assert.True(Printed("[everyplay] show"));
+		One<GameController>().winDialog.SetActive(true);
+		Assert.True(One<WinDialog>().playButton.interactable);
+	}
+
+	[Fact]
+	public void ShareSavesTheScreenshotAndSendsItWithAnIntent()
+	{
+		PlayLevel(LevelsWorlds.simple, 1);
+		One<Screenshoot>().grab = true;
+		EngineHost.Frame();
+		Click("GameUIHandle.OnButtonShare");
+		byte[] jpg = File.ReadAllBytes(ShareImage.imagePath);
+		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
+		Assert.True(Printed("image/jpeg"));
+		Assert.True(Printed(".startActivity("));
+	}
+
+	static string Encipher(string text)
+	{
+		byte[] salt = RandomNumberGenerator.GetBytes(16), iv = RandomNumberGenerator.GetBytes(16);
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = Rfc2898DeriveBytes.Pbkdf2(StringCipher.PassPhrase, salt, StringCipher.Iterations, HashAlgorithmName.SHA256, 32);
+			return Convert.ToBase64String(salt.Concat(iv).Concat(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), iv)).ToArray());
+		}
+	}
+
+	static string WaitForBoard()
+	{
+		Text loading = Find("Loading").GetComponent<Text>();
+		Stopwatch clock = Stopwatch.StartNew();
+		while (loading.text == "Loading data..." && clock.ElapsedMilliseconds < 10000)
+		{
+			EngineHost.Frame();
+			System.Threading.Thread.Sleep(10);
+		}
+		return loading.text;
+	}
+
+	[Fact]
+	public void LeaderboardListsThePostedRowsWithThePlayersMarkedAndFailsPlainlyWhenTheServerIsDown()
+	{
+		string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
+		string server = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/LeaderboardServer/bin", config, "net10.0/LeaderboardServer.dll"));
+		using (Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + server + "\" 5080") { RedirectStandardOutput = true }))
+		using (HttpClient http = new HttpClient())
+		{
+			try
+			{
+				foreach (string post in new[] { "name=Ann&score=120&mode=14", "name=Bob&score=80&mode=14" })
+				{
+					Stopwatch clock = Stopwatch.StartNew();
+					while (true)
+					{
+						try
+						{
+							http.PostAsync("http://127.0.0.1:5080/leaderboard/", new StringContent(post, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
+							break;
+						}
+						catch (AggregateException) when (clock.ElapsedMilliseconds < 15000)
+						{
+							System.Threading.Thread.Sleep(200);
+						}
+					}
+				}
+				PlayerPrefsController.SetStringData("USER_NAME", Encipher("1234567Zoe"));
+				Load("StartScene");
+				Click("LeaderboardPopup.SetActive", "true");
+				Assert.Equal("", WaitForBoard());
+				Assert.Equal("Zoe", PlayerPrefsController.GetStringData("USER_NAME", ""));
+				string[] rows = Enumerable.Range(0, 3).Select(i => Find("Item" + i).GetComponent<ItemLeaderboard>())
+					.Select(r => r._txtRank.text + " " + r._txtName.text + " " + r._txtScore.text + (r._meMark.activeSelf ? " me" : "")).ToArray();
+				Assert.Equal(new[] { "1 Ann 120", "2 Bob 80", "3 Zoe 1 me" }, rows);
+			}
+			finally
+			{
+				process.Kill();
+				process.WaitForExit();
+			}
+		}
+		Click("LeaderboardController.BtnClick", "0");
+		Assert.True(Active("ChangeNamePopup"));
+		Click("LeaderboardPopup.SetActive", "true");
+		Assert.Equal("Data error!", WaitForBoard());
+	}
+
+	[Fact]
+	public void UnpaidPurchaseFailsRestoreFindsNothingAndPaidPacksArrive()
+	{
+		Load("StartScene");
+		Click("StartMenuUI.OnButtonPlay");
+		Click("WorldsSceneUI.OnShopButton");
+		Assert.Equal("$0.99", Find("Pack1").GetComponentInChildren<ShowPrice>().GetComponent<Text>().text);
+		Assert.True(Find("Pack1").GetComponentInChildren<Button>().interactable);
+		Click("ShopDialog.OnShopButton", "1");
+		Assert.True(Active("ErrorDialog"));
+		Assert.True(Printed("[analytics] OnBillingError"));
+		Assert.Equal(0, PlayerData.goldStars);
+		Click("ShopDialog.OnRestorePurchases");
+		Assert.True(Printed("[store] restore: 0 purchases restored"));
+		Assert.True(Printed("[analytics] OnRestore"));
+
+		EngineHost.StorePays = true;
+		Click("ShopDialog.OnShopButton", "1");
+		Assert.Equal(10, PlayerData.goldStars);
+		Click("ShopDialog.OnShopButton", "0");
+		Assert.False(PlayerData.isAds);
+		Assert.True(PlayerData.isHaveBilling);
+		Assert.True(One<WorldsSceneUI>().noAdsIco.activeSelf);
+		Click("PurchaseUI.OnShopExit");
+		Click("WorldsSceneUI.OnShopButton");
+		Assert.False(One<ShopDialog>().shopButtons[0].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ShapesEditedAndSavedComeBackAfterResetLoadAndInTheGame()
+	{
+		string file = Path.Combine(Application.dataPath, "Resources", "Levels", "simple", "90.json");
+		try
+		{
+			Load("EditorScene");
+			Click("EditorSystemPanel.OnButtonLoad");
+			Down(0f, -2.5f);
+			Drag(0.5f, -2.5f);
+			Up(1f, -2f);
+			Click("EditorController.OnEditButtonDown", "0");
+			Click("EditorController.OnEditButtonUp");
+			Click("EditorController.OnEditButtonDown", "2");
+			Click("EditorController.OnEditButtonUp");
+			Down(3f, 0f);
+			Up(3f, 0f);
+			Click("EditorController.OnDeleteObject");
+			GameController.curLevel = 90;
+			Click("EditorSystemPanel.OnButtonSave");
+			Click("EditorSystemPanel.OnButtonReset");
+			Assert.Empty(GameObject.FindGameObjectsWithTag("LevelShape"));
+			Click("EditorSystemPanel.OnButtonLoad");
+			AssertEdited();
+			GameController.isTestMode = false;
+			Load("GameLevelScene");
+			AssertEdited();
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
+	static void AssertEdited()
+	{
+		GameObject[] shapes = GameObject.FindGameObjectsWithTag("LevelShape");
+		Assert.Equal(7, shapes.Length);
+		Transform block = shapes.Single(g => g.transform.position == new Vector3(1f, -2f, 0f)).transform;
+		Assert.Equal(new Vector3(1.1f, 3.1f, 1f), block.localScale);
+		Assert.Equal(1f, block.rotation.eulerAngles.z, 3);
+	}
+
+	[Fact]
+	public void ScenePiecesBurstMoveFollowFadeAndLabel()
+	{
+		Load("GameLevelScene");
+		Assert.Equal(new Vector2(2f, 0f), Find("Block").GetComponent<Rigidbody2D>().velocity);
+		Move("Cargo", 3f, -3.6f);
+		Assert.False(Find("Bomb").GetComponent<CircleCollider2D>().enabled);
+		Assert.True(Active("Burst"));
+		Move("Truck", 16f, -3.5f);
+		Wait(3f);
+		Assert.True(Camera.main.transform.position.x > 15f);
+
+		Load("QuestOnTheGround");
+		One<GameSceneManager>().flashMessage.gameObject.SetActive(true);
+		Wait(0.5f);
+		Assert.True(One<FlashMessage>().text.color.a > 0.4f);
+		Wait(0.6f);
+		Assert.False(Active("FlashMessage"));
+
+		Load("StartScene");
+		Assert.Equal("Play", Find("PlayButton").GetComponentInChildren<Text>().text);
+		Assert.Equal("W: 1280 H: 720", Find("ScreenSize").GetComponent<Text>().text);
+		tConsole.Log("hello");
+		Assert.Equal("hello\r\n", Find("Console").GetComponent<Text>().text);
+		Assert.NotNull(One<EventSystem>());
 	}
 }
