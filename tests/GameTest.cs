@@ -31,7 +31,11 @@ public abstract class GameTest : IDisposable
 		GameController.haveRecordedVideo = false;
 	}
 
-	public virtual void Dispose() { }
+	/// <summary>No script failed on the way: the player logs an exception and goes on, a test must not.</summary>
+	public virtual void Dispose()
+	{
+		Assert.Empty(EngineHost.Errors);
+	}
 
 	protected static void Load(string scene)
 	{
