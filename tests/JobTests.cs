@@ -243,6 +243,10 @@ public class JobTests : GameTest
 			Assert.True(Active("YoutubeLogo"));
 			Click("GameUIHandle.OnCloseHelp");
 			Assert.Empty(GameObject.FindGameObjectsWithTag("HelpLines"));
+			Click("GameUIHandle.OnAskDlg", "true");
+			Wait(0.3f);
+			Assert.True(Active("HelpDialog"));
+			Click("GameUIHandle.OnCloseHelp");
 
 			One<DrawHelpLines>().Draw(77);
 			Assert.Single(GameObject.FindGameObjectsWithTag("HelpLines"));
@@ -337,7 +341,8 @@ public class JobTests : GameTest
 	{
 		string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
 		string server = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/LeaderboardServer/bin", config, "net10.0/LeaderboardServer.dll"));
-		using (Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + server + "\" 5080") { RedirectStandardOutput = true }))
+		string url = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "Settings", "leaderboard.txt")).Trim();
+		using (Process process = Process.Start(new ProcessStartInfo("dotnet", "\"" + server + "\" " + new Uri(url).Port) { RedirectStandardOutput = true }))
 		using (HttpClient http = new HttpClient())
 		{
 			try
@@ -349,7 +354,7 @@ public class JobTests : GameTest
 					{
 						try
 						{
-							http.PostAsync("http://127.0.0.1:5080/leaderboard/", new StringContent(post, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
+							http.PostAsync(url, new StringContent(post, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
 							break;
 						}
 						catch (AggregateException) when (clock.ElapsedMilliseconds < 15000)

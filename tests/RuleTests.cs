@@ -97,13 +97,16 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void WinPastLevel100OpensEnoughLevelsToKeepFourOpen()
+	public void WinPastLevel100OpensEnoughLevelsToKeepFourOpenAndShowsNoAdOnceAdsAreOff()
 	{
 		Load("StartScene");
+		PlayerData.isAds = false;
 		GameController.curLevel = 101;
 		Load("GameLevelScene");
 		Move("Cargo", 6f, -3.6f);
 		Wait(4f);
+		Assert.True(Active("WinDialog"));
+		Assert.False(Printed("[ads] interstitial"));
 		Assert.Equal(LevelAccessType.done, PlayerData.levelsData[101].access);
 		Assert.Equal(4, PlayerData.levelsData.Count(l => l.access == LevelAccessType.open));
 		Assert.Equal(LevelAccessType.open, PlayerData.levelsData[4].access);
@@ -233,5 +236,18 @@ public class RuleTests : GameTest
 		board.ReadData("({\"data\":[{\"stt\":1,\"name\":\"Guest\",\"score\":1,\"me\":true}]})\n");
 		Assert.Equal("250", PlayerPrefsController.GetStringData("BEST_SCORE", ""));
 		Assert.Equal("1", Find("Item0").GetComponent<ItemLeaderboard>()._txtScore.text);
+	}
+
+	[Fact]
+	public void AnotherTrackFollowsWhenTheMusicEnds()
+	{
+		Load("StartScene");
+		int plays = EngineHost.Output.Count(l => l.StartsWith("[audio] play Music"));
+		Wait(121f);
+		Assert.True(EngineHost.Output.Count(l => l.StartsWith("[audio] play Music")) > plays);
+		Click("StartMenuUI.OnMusikButton");
+		int stopped = EngineHost.Output.Count(l => l.StartsWith("[audio] play Music"));
+		Wait(121f);
+		Assert.Equal(stopped, EngineHost.Output.Count(l => l.StartsWith("[audio] play Music")));
 	}
 }
