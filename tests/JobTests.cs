@@ -29,6 +29,13 @@ public class JobTests : GameTest
 		Assert.False(menu.buttonReview.activeSelf);
 		Assert.True(Printed("[url] https://play.google.com/store/apps/details"));
 		Assert.False(Active("RateDialog"));
+		Click("StartMenuUI.OnCreditsDialog", "true");
+		Assert.EndsWith("(v.1.0)", Find("Credits").GetComponent<Text>().text);
+		Click("StartMenuUI.OnCreditsDialog", "false");
+		Click("StartMenuUI.OnButtonMoreGames");
+		Assert.False(Active("NewInfoIcon"));
+		Key();
+		Assert.False(Active("MoreGamesDialog"));
 		Key();
 		Assert.True(Active("ExitDialog"));
 		Click("GameExit.OnYes");
@@ -132,6 +139,8 @@ public class JobTests : GameTest
 		Assert.False(One<DrawLineManager>().lockInput);
 		Assert.All(engines, e => Assert.False(e.fire.activeSelf));
 		Assert.NotEqual(0f, Find("Stone").transform.rotation.eulerAngles.z);
+		Click("GameUIHandle.OnSpaceMoveButton", "1");
+		Assert.True(body.velocity.x > 0f);
 		Move("SpaceTruck", -5.5f, -3.5f);
 		Wait(2f);
 		Assert.True(Camera.main.transform.position.x < -6f);
