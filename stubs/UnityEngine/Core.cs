@@ -19,13 +19,10 @@ namespace UnityEngine
 
 	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -33,7 +30,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return EngineHost.mousePosition; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && EngineHost.mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && EngineHost.mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && EngineHost.mouseHeld; }
 		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysDown.Contains(key); }
 		// The host has no touch screen: the pointer is the mouse.
 		public static int touchCount { get { return 0; } }
@@ -48,7 +44,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		public static Camera main
@@ -156,7 +151,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 
 		public static int GetInt(string key, int defaultValue)
@@ -165,13 +159,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
-		}
 
 		public static string GetString(string key, string defaultValue)
 		{
@@ -180,7 +167,6 @@ namespace UnityEngine
 		}
 
 		public static string GetString(string key) { return GetString(key, ""); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()

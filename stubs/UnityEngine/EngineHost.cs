@@ -628,7 +628,6 @@ namespace UnityEngine
 			dt.localPosition = st.localPosition;
 			dt.localRotation = st.localRotation;
 			dt.localScale = st.localScale;
-			if (st is RectTransform srt) ((RectTransform)dt).sizeDelta = srt.sizeDelta;
 			if (parent != null)
 			{
 				dt.parentTransform = parent;

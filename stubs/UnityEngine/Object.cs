@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
@@ -223,15 +223,6 @@ namespace UnityEngine
 				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
 			}
 			return list.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects())
-			{
-				if (go.name == name && go.activeInHierarchy) return go;
-			}
-			return null;
 		}
 	}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public RigidbodyType2D bodyType;
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
 		public float gravityScale = 1f;
 
@@ -35,13 +34,11 @@ namespace UnityEngine
 	public struct JointMotor2D
 	{
 		public float motorSpeed { get; set; }
-		public float maxMotorTorque { get; set; }
 	}
 
 	public class WheelJoint2D : Behaviour
 	{
 		public JointMotor2D motor;
-		public bool useMotor = true;
 	}
 
 	public struct RaycastHit2D
@@ -49,7 +46,6 @@ namespace UnityEngine
 		public Collider2D collider { get; set; }
 		public Vector2 point { get; set; }
 		public float distance { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public abstract class Collider2D : Behaviour
@@ -62,8 +58,6 @@ namespace UnityEngine
 		internal virtual List<Vector2[]> WorldPaths() { return null; }
 		internal virtual Vector2 WorldCenter() { return Vector2.zero; }
 		internal virtual float WorldRadius() { return 0f; }
-
-		public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 
 		public Bounds bounds
 		{
@@ -93,8 +87,6 @@ namespace UnityEngine
 			if (other == null || !Physics2D.Active(this) || !Physics2D.Active(other)) return false;
 			return Physics2D.ShapeDistance(this, other) <= 0.01f;
 		}
-
-		public bool OverlapPoint(Vector2 point) { return Physics2D.Active(this) && Physics2D.DistanceTo(this, point) <= 0f; }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -132,16 +124,6 @@ namespace UnityEngine
 		List<Vector2[]> paths = new List<Vector2[]>();
 
 		internal override bool IsCircle { get { return false; } }
-		public int pathCount { get { return paths.Count; } }
-
-		public Vector2[] points
-		{
-			get { return paths.Count > 0 ? paths[0] : new Vector2[0]; }
-			set { SetPath(0, value); }
-		}
-
-		public Vector2[] GetPath(int index) { return paths[index]; }
-
 		public void SetPath(int index, Vector2[] points)
 		{
 			while (paths.Count <= index) paths.Add(new Vector2[0]);

@@ -41,7 +41,6 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 
 		public void SetColors(Color start, Color end)
 		{
@@ -81,8 +80,6 @@ namespace UnityEngine
 		public int height { get; private set; }
 		byte[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			this.width = width;
@@ -120,8 +117,6 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
-
-		internal IEnumerable<KeyValuePair<string, bool>> Parameters { get { return bools; } }
 	}
 
 	public class AudioClip : Object
@@ -140,19 +135,16 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
 
 		string ClipName { get { return clip != null ? clip.name : gameObject.name; } }
 
 		public void Play()
 		{
-			isPlaying = true;
 			EngineHost.Print("[audio] play " + ClipName);
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 			EngineHost.Print("[audio] stop " + ClipName);
 		}
 

@@ -109,8 +109,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		Task<string> request;
 
-		public WWW(string url) { request = client.GetStringAsync(url); }
-
 		public WWW(string url, WWWForm form)
 		{
 			request = Post(url, form);
@@ -123,7 +121,6 @@ namespace UnityEngine
 			return await response.Content.ReadAsStringAsync();
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
 		public override bool keepWaiting { get { return !request.IsCompleted; } }
 		public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
 
