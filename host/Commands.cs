@@ -57,8 +57,7 @@ public class Commands
 				}
 				break;
 			case "move":
-				Find(p[1]).transform.position = new Vector3(F(p[2]), F(p[3]), Find(p[1]).transform.position.z);
-				EngineHost.Frame();
+				Move(p[1], F(p[2]), F(p[3]));
 				break;
 			case "show":
 				Console.Write(Show());
@@ -79,6 +78,14 @@ public class Commands
 		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
 		EngineHost.SetMouse(new Vector3(screen.x, screen.y, 0f), kind == "down", kind == "up");
 		Frame();
+	}
+
+	/// <summary>Puts a body where the physics engine would have carried it, then runs a frame.</summary>
+	public static void Move(string name, float x, float y)
+	{
+		Transform t = Find(name).transform;
+		t.position = new Vector3(x, y, t.position.z);
+		EngineHost.Frame();
 	}
 
 	/// <summary>An active scene object by name, "(Clone)" optional.</summary>

@@ -52,8 +52,6 @@ public class BaseService : MonoBehaviour {
             GameAnalitics.SucsesAdsShow(Time.time, adsPoint.endLevel, countAdsPerSession);
             LoadInterstitial();
         }
-        if (rewardVideo)
-            ShowRewardVideo();
     }
 
     public void ShowRewardVideo()

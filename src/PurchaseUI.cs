@@ -49,9 +49,10 @@ public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
 		return storeController != null;
 	}
 
+	private static float[] prices = { 0f, mStoreInventory.SHOP_PACK_1_PRICE, mStoreInventory.SHOP_PACK_2_PRICE, mStoreInventory.SHOP_PACK_3_PRICE, mStoreInventory.SHOP_PACK_4_PRICE };
+
 	public string GetPrice(int pack) {
 
-		float[] prices = { 0f, mStoreInventory.SHOP_PACK_1_PRICE, mStoreInventory.SHOP_PACK_2_PRICE, mStoreInventory.SHOP_PACK_3_PRICE, mStoreInventory.SHOP_PACK_4_PRICE };
 		return prices[pack] > 0f ? "$" + prices[pack].ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
 	}
 

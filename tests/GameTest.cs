@@ -82,11 +82,7 @@ public abstract class GameTest : IDisposable
 
 	protected static void Wait(float seconds) { EngineHost.Frames((int)Math.Ceiling(seconds * 60f)); }
 
-	protected static void Move(string name, float x, float y)
-	{
-		Find(name).transform.position = new Vector3(x, y, 0f);
-		EngineHost.Frame();
-	}
+	protected static void Move(string name, float x, float y) { Commands.Move(name, x, y); }
 
 	protected static GameObject Find(string name) { return Commands.Find(name); }
 

@@ -239,12 +239,16 @@ namespace UnityEngine
 			if (c.awoken) return;
 			c.awoken = true;
 			if (c is MonoBehaviour) Send(c, "Awake");
-			if (c.destroyed) return;
-			if (c is Behaviour b && b.enabledValue && !b.enableSent && c.gameObject.activeInHierarchy)
-			{
-				b.enableSent = true;
-				if (c is MonoBehaviour) Send(c, "OnEnable");
-			}
+			if (!c.destroyed && c.gameObject.activeInHierarchy) SendEnabled(c, true);
+		}
+
+		/// <summary>OnEnable or OnDisable, once for each change of an enabled behaviour in an active object.</summary>
+		static void SendEnabled(Component c, bool on)
+		{
+			Behaviour b = c as Behaviour;
+			if (b == null || b.enableSent == on || on && !b.enabledValue) return;
+			b.enableSent = on;
+			if (c is MonoBehaviour) Send(c, on ? "OnEnable" : "OnDisable");
 		}
 
 		internal static void ActiveChanged(GameObject go, bool now)
@@ -257,19 +261,11 @@ namespace UnityEngine
 				{
 					if (!c.gameObject.activeInHierarchy) continue;
 					if (!c.awoken) Awaken(c);
-					else if (c is Behaviour b && b.enabledValue && !b.enableSent)
-					{
-						b.enableSent = true;
-						if (c is MonoBehaviour) Send(c, "OnEnable");
-					}
+					else SendEnabled(c, true);
 				}
 				else
 				{
-					if (c is Behaviour b && b.enableSent)
-					{
-						b.enableSent = false;
-						if (c is MonoBehaviour) Send(c, "OnDisable");
-					}
+					SendEnabled(c, false);
 					if (c is MonoBehaviour mb) StopCoroutines(mb);
 				}
 			}
@@ -278,16 +274,7 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour b)
 		{
 			if (!b.awoken || b.gameObject == null || !b.gameObject.activeInHierarchy) return;
-			if (b.enabledValue && !b.enableSent)
-			{
-				b.enableSent = true;
-				if (b is MonoBehaviour) Send(b, "OnEnable");
-			}
-			else if (!b.enabledValue && b.enableSent)
-			{
-				b.enableSent = false;
-				if (b is MonoBehaviour) Send(b, "OnDisable");
-			}
+			SendEnabled(b, b.enabledValue);
 		}
 
 		static List<Component> Subtree(GameObject go)
@@ -323,10 +310,10 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (type == typeof(GameObject) || type == typeof(Object))
+				if (type == typeof(GameObject))
 				{
 					list.Add(go);
-					if (type == typeof(GameObject)) continue;
+					continue;
 				}
 				foreach (Component c in go.components)
 				{
@@ -404,11 +391,7 @@ namespace UnityEngine
 				{
 					foreach (Component c in all)
 					{
-						if (!c.destroyed && c is Behaviour b && b.enableSent)
-						{
-							b.enableSent = false;
-							if (c is MonoBehaviour) Send(c, "OnDisable");
-						}
+						if (!c.destroyed) SendEnabled(c, false);
 					}
 					foreach (Component c in all)
 					{
@@ -426,11 +409,7 @@ namespace UnityEngine
 			else if (o is Component comp)
 			{
 				if (comp is Transform) return;
-				if (comp is Behaviour b && b.enableSent)
-				{
-					b.enableSent = false;
-					if (comp is MonoBehaviour) Send(comp, "OnDisable");
-				}
+				SendEnabled(comp, false);
 				if (comp.awoken && comp is MonoBehaviour) Send(comp, "OnDestroy");
 				comp.destroyed = true;
 				comp.gameObjectRef.components.Remove(comp);
