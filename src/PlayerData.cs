@@ -252,11 +252,6 @@ public class PlayerData {
 		// A level of 0 means "none recorded". ScrollMenu then falls back to the first open level.
 		lastOpenedLevel.level = 0;
 
-		// These assignments go through the setters, so the stored underwater and space lock values
-		// are overwritten with false on every load. The sQuest lock keeps its stored value.
-		isUWLock = false;
-		isSpaceLock = false;
-
 		EventManager.SetEvent(eOnDataLoaded, null);
 	}
 } 

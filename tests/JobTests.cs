@@ -47,7 +47,6 @@ public class JobTests : GameTest
 	{
 		Load("StartScene");
 		PlayerData.levelsData[1].stars = 3;
-		PlayerData.isUWLock = true;
 		PlayerData.goldStars = 200;
 		Click("StartMenuUI.OnButtonPlay");
 		Assert.Equal("3", Find("GroundStars").GetComponentInChildren<Text>().text);
@@ -61,6 +60,12 @@ public class JobTests : GameTest
 		Assert.Equal(33, PlayerData.goldStars);
 		Click("WorldsSceneUI.OnUnderwater");
 		Assert.Equal("UnderwaterLevelsScene", EngineHost.activeScene);
+		Application.Quit();
+		EngineHost.Restart();
+		PlayerData.levelsData = null;
+		Load("StartScene");
+		Assert.False(PlayerData.isUWLock);
+		Assert.True(PlayerData.isSpaceLock);
 	}
 
 	[Fact]

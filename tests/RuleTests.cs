@@ -80,16 +80,15 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void PlayerDataDefaultsAndTheLockFlagsItRewrites()
+	public void PlayerDataDefaultsAndStoredLockFlags()
 	{
-		PlayerPrefs.SetInt(PlayerData.isUWLockTag, 1);
+		PlayerPrefs.SetInt(PlayerData.isSpaceLockTag, 0);
 		PlayerPrefs.SetInt(PlayerData.isSQuestLockTag, 0);
 		Load("StartScene");
 		Assert.True(PlayerData.isMusik && PlayerData.isSound && PlayerData.isAds);
 		Assert.Equal(0, PlayerData.goldStars);
-		Assert.False(PlayerData.isUWLock);
+		Assert.True(PlayerData.isUWLock);
 		Assert.False(PlayerData.isSpaceLock);
-		Assert.Equal(0, PlayerPrefs.GetInt(PlayerData.isUWLockTag, 1));
 		Assert.False(PlayerData.isSQuestLock);
 		Assert.Equal(LevelAccessType.open, PlayerData.levelsData[1].access);
 		Assert.Equal(LevelAccessType.close, PlayerData.underwaterLevelsData[2].access);
