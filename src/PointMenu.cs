@@ -5,9 +5,10 @@ public class PointMenu: MonoBehaviour {
 	public int number;
 
 	/// <summary>
-	/// number is the zero-based page index passed straight to ScrollMenu.SetPosition.
+	/// number is the zero-based page index passed straight to the SetPosition of the ScrollMenu
+	/// the dot belongs to (LevelsScene holds two).
 	/// </summary>
 	public void OnClick() {
-		Singleton<ScrollMenu>.instance.SetPosition(number);
+		GetComponentInParent<ScrollMenu>().SetPosition(number);
 	}
 }

@@ -20,6 +20,11 @@ public class ScrollMenu : Singleton<ScrollMenu> {
 	public MenuPoints mpoints;
 
 	public int countMenu = 5;
+
+	// LevelsScene holds two menus (levels and quests): Singleton's Awake would destroy the second.
+	new void Awake () {
+	}
+
 	// Use this for initialization
 	void Start () {
 		scroll = GetComponent<ScrollRect>();

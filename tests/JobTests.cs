@@ -81,6 +81,16 @@ public class JobTests : GameTest
 		Click("LevelsUIHandle.OnButtonLevel", "3");
 		Click("PurchaseUI.OnShowVideo");
 		Assert.Equal(LevelAccessType.open, PlayerData.levelsData[3].access);
+		Click("Dot2:PointMenu.OnClick");
+		PlayerData.isSQuestLock = false;
+		Click("TabPanel.OnTabClick", "1");
+		Assert.Equal("1", Find("Level1").GetComponentInChildren<Text>().text);
+		Assert.Equal("2 closed", Find("Level2").GetComponentInChildren<Text>().text);
+		Click("Dot3:PointMenu.OnClick");
+		Wait(1.1f);
+		Assert.Equal(0.5f, One<ScrollMenu>().GetComponent<ScrollRect>().horizontalNormalizedPosition);
+		Assert.Equal(Color.white, Find("Dot3").GetComponent<Image>().color);
+		Click("TabPanel.OnTabClick", "0");
 		Click("LevelsUIHandle.OnButtonLevel", "2");
 		Assert.Equal("GameLevelScene", EngineHost.activeScene);
 		Assert.Equal(2, GameController.curLevel);
