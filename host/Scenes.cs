@@ -332,7 +332,6 @@ public static class Scenes
 		Btn("RestartButton", uiGo.transform, "Restart");
 		Btn("HomeButton", uiGo.transform, "Home");
 		controller.helpButton = Btn("HelpButton", uiGo.transform, "Help").gameObject;
-		Btn("ShareButton", uiGo.transform, "Share");
 		Btn("LeftButton", uiGo.transform, "<");
 		Btn("RightButton", uiGo.transform, ">");
 		Btn("UpButton", uiGo.transform, "^");
@@ -378,6 +377,7 @@ public static class Scenes
 		wd.playButton = Btn("PlayButton", win.transform, "Play recording");
 		wd.playButton.gameObject.AddComponent<WinDialogPlayButton>();
 		Btn("NextButton", win.transform, "Next");
+		Btn("ShareButton", win.transform, "Share");
 
 		GameObject settings = UI("Settings", canvas);
 		Button music = Btn("MusicButton", settings.transform, "Music"), sound = Btn("SoundButton", settings.transform, "Sound");

@@ -329,8 +329,10 @@ public class JobTests : GameTest
 	public void ShareSavesTheScreenshotAndSendsItWithAnIntent()
 	{
 		PlayLevel(LevelsWorlds.simple, 1);
-		One<Screenshoot>().grab = true;
-		EngineHost.Frame();
+		Assert.False(Active("ShareButton"));
+		Move("Cargo", 6f, -3.6f);
+		Wait(4f);
+		Assert.True(Active("ShareButton"));
 		Click("GameUIHandle.OnButtonShare");
 		byte[] jpg = File.ReadAllBytes(ShareImage.imagePath);
 		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
