@@ -329,8 +329,7 @@ public static class Scenes
 		GameUIHandle ui = uiGo.AddComponent<GameUIHandle>();
 		ui.recButtonState = Tgl("RecordToggle", uiGo.transform, false);
 		uiGo.AddComponent<EveryPlayController>().recButton = ui.recButtonState;
-		Btn("RestartButton", uiGo.transform, "Restart");
-		Btn("HomeButton", uiGo.transform, "Home");
+		Button restart = Btn("RestartButton", uiGo.transform, "Restart"), home = Btn("HomeButton", uiGo.transform, "Home");
 		controller.helpButton = Btn("HelpButton", uiGo.transform, "Help").gameObject;
 		Btn("LeftButton", uiGo.transform, "<");
 		Btn("RightButton", uiGo.transform, ">");
@@ -391,7 +390,9 @@ public static class Scenes
 			sp.sound = sound;
 			sp.playButton = play;
 			sp.help = controller.helpButton;
-			sp.panelButtons = new[] { Btn("ShowRecordsButton", settings.transform, "Recorder"), play };
+			// The game's other buttons, locked while the panel is open.
+			sp.panelButtons = new[] { restart, home };
+			Btn("ShowRecordsButton", settings.transform, "Recorder");
 		}
 		else
 		{

@@ -43,7 +43,7 @@ public class Bomb : MonoBehaviour {
     void Update()
     {
         Collider2D[] objs = Physics2D.OverlapCircleAll(tr.position, 0.5f, 1 << LayerMask.NameToLayer("PlayObjects"));
-        if (objs.Length > 0)
+        if (objs.Length > 0 && bombCollider.enabled)
         {
             bombCollider.enabled = false;
             sr.color =new Color(0, 0, 0, 0);

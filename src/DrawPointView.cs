@@ -49,10 +49,10 @@ public class DrawPointView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Awake sets the colour through sRenderer, which is only assigned in Start; the setter here
-	/// relies on it already being set.
+	/// The renderer is found here, before the setter tweens its colour.
 	/// </summary>
 	void Awake () {
+		sRenderer = GetComponent<SpriteRenderer>();
 		viewColor = DrawPointViewState.unactive;
 	}
 
@@ -74,7 +74,6 @@ public class DrawPointView : MonoBehaviour {
 
 	void Start () {
 		myTransform = transform;
-		sRenderer = GetComponent<SpriteRenderer>();
 
 		// The scene scale replaces the default, so StartDraw grows back to whatever size the
 		// prefab was given.
@@ -83,6 +82,10 @@ public class DrawPointView : MonoBehaviour {
 	}
 
 	void OnDisable () {
+	}
+
+	void OnDestroy () {
+		EventManager.Unsubscribe(PathfinderController.eOnDrawPoint,OnPoint);
 	}
 
 	public void StartDraw (Vector3 position,bool valid) {

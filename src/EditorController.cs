@@ -170,9 +170,7 @@ public class EditorController : Singleton<EditorController> {
 
 	Vector2 GetTouchPosition() {
 		
-		// Subtracting the camera position gives a point relative to the camera rather than a world
-		// position.
-		return (Vector2)(Camera.main.ScreenToWorldPoint(input.touchPosition)  - Camera.main.transform.position);
+		return (Vector2)Camera.main.ScreenToWorldPoint(input.touchPosition);
 	}
 
 	void MoveSelectedObject(Vector3 pos) {

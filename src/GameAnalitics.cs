@@ -110,9 +110,7 @@ public class GameAnalitics : MonoBehaviour {
 
 	public static void EventDiscardHelp(int level) {
 		level = World2Level (level);
-		// Sent under the EventTouchHelp name without isConnected, so it shares that event name
-		// with touch events.
-		Analytics.CustomEvent("EventTouchHelp", new Dictionary<string, object>
+		Analytics.CustomEvent("EventDiscardHelp", new Dictionary<string, object>
 		                      {
 			{ "level", level }
 		});

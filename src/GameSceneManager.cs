@@ -80,6 +80,12 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 		}
 	}
 
+	private void OnDestroy() {
+		EventManager.Unsubscribe(DrawLineManager.eOnstopDraw, OnNewLineObject);
+		EventManager.Unsubscribe(TargetPosition.eOnTarget, OnTarget);
+		EventManager.Unsubscribe(TargetPosition.eOnDropTarget, OnDropTarget);
+	}
+
 	public void OnSaveGame() {
 		sgm.UpdateShapesData();
 		sData = sgm.ToString();

@@ -6,7 +6,7 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	public GameObject askDialog;
 	public GameObject errorDialog;
 	public UnityEngine.UI.Toggle recButtonState;
-	private int lastHelpLevel = 0;
+	private int lastHelpLevel = -1;
 
 	public static string eOnStartMoveButton = "OnStartMoveButton";
 	public Transform askAdsDialog;
@@ -16,6 +16,7 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 
 	private void OnDestroy() {
+		AdsController.OnRewardedVideoComplete -= OnCompleteReward;
 	}
 
 	private void PlaySoundButtonClick() {
@@ -155,6 +156,7 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	public void ShowVideoAds() {
 		AdsController.instance.ShowRewardVideo();
 		// Unsubscribed again in OnCompleteReward so each reward shows help only once.
+		AdsController.OnRewardedVideoComplete -= OnCompleteReward;
 		AdsController.OnRewardedVideoComplete += OnCompleteReward;
 	}
 

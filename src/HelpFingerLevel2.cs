@@ -10,4 +10,8 @@ public class HelpFingerLevel2 : MonoBehaviour {
     private void Start() {
         EventManager.Subscribe(DrawLineManager.eOnStartDraw, OnStartDraw);
     }
+
+    private void OnDestroy() {
+        EventManager.Unsubscribe(DrawLineManager.eOnStartDraw, OnStartDraw);
+    }
 }

@@ -195,7 +195,7 @@ public class PathMap
 					return true;
 				}
 
-				clossestNodes = GetClosest (nodes, startNode);
+				clossestNodes = GetClosest (clossestNodes, startNode);
 				if (clossestNodes != null && clossestNodes.Count >= 1)
                 {
 					endNode = clossestNodes[0];

@@ -112,8 +112,13 @@ public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
 		BaseService._instance.ShowRewardVideo();
 		// Subscribes after starting the video. OnUnlockLvl unsubscribes itself, so the handler
 		// stays attached until one completion arrives and then runs once.
+		AdsController.OnRewardedVideoComplete -= OnUnlockLvl;
 		AdsController.OnRewardedVideoComplete += OnUnlockLvl;
 		OnExitOpenLevelDialog();
+	}
+
+	void OnDestroy() {
+		AdsController.OnRewardedVideoComplete -= OnUnlockLvl;
 	}
 
 	private void OnUnlockLvl() {

@@ -28,7 +28,7 @@ public class SettingsPanel : Singleton<SettingsPanel>
 
     public bool isOpen()
     {
-        return animator.GetBool("open");
+        return animator.GetBool("isOpen");
     }
 
     public void OnSettings()
@@ -49,6 +49,7 @@ public class SettingsPanel : Singleton<SettingsPanel>
         bool playOpen = false;
         GameController.instance.isSettingsOpen = playOpen;
         animator.SetBool("isOpen", playOpen);
+        LockPanelButtons(playOpen);
     }
 
     public void EnablePlayButton()
@@ -61,7 +62,7 @@ public class SettingsPanel : Singleton<SettingsPanel>
         
         bool playOpen = true; 
         GameController.instance.isSettingsOpen = playOpen;
-        animator.SetBool("open", playOpen);
+        animator.SetBool("isOpen", playOpen);
     }
 
     void UpdatePanel()
@@ -109,7 +110,7 @@ public class SettingsPanel : Singleton<SettingsPanel>
         // When either object is missing, GameController's flag keeps its previous value.
         if (animator != null && GameController.instance != null)
         {
-            GameController.instance.isSettingsOpen = animator.GetBool("open");
+            GameController.instance.isSettingsOpen = animator.GetBool("isOpen");
         }
     }
 	

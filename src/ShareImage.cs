@@ -22,7 +22,7 @@ public class ShareImage : MonoBehaviour {
 
         // 3 set EXTRA_STREAM
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", imagePath);
+        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
 
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
         // The JPEG MIME type limits the chooser to apps that accept images.

@@ -129,10 +129,11 @@ public class SpaceControll : Singleton<SpaceControll>
     {
         Debug.Log("touch start");
 
-        // A new press during the stop delay skips the start event.
+        // A new press during the stop delay skips the start event and cancels the pending stop.
         if (inDelayMode)
         {
             inDelayMode = false;
+            StopAllCoroutines();
         }
         else
             EventManager.SetEvent(eOnSpaceControllStart);
@@ -160,10 +161,10 @@ public class SpaceControll : Singleton<SpaceControll>
         inDelayMode = true;
         float dt = 0f;
 
-        // This is an `if`, not a loop. With `delayStopTime` above zero it waits a single frame; at
-        // zero or below, the stop fires at once.
-        if (dt < delayStopTime)
+        // Waits `delayStopTime` seconds; at zero or below, the stop fires at once.
+        while (dt < delayStopTime)
         {
+            dt += Time.deltaTime;
             yield return 0;
         }
 

@@ -27,7 +27,7 @@ public class WinDialog : Singleton<WinDialog>
 
         if (levelNumber)
         {
-            levelNumber.text = GameController.curLevel.ToString();
+            levelNumber.text = "Level " + GameController.curLevel.ToString();
         }
         // The play button is usable only when a recorded video is available.
         if (playButton != null)

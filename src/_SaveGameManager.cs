@@ -270,7 +270,8 @@ public class SaveGameManager {
 			}
 		}
 		// Replaced only after a successful decode, so a failed parse leaves the previous data in
-		// place.
+		// place. The replaced entries hold the only handles of the lines drawn, so those go first.
+		DestroyLineObjects();
 		savedData = data;
 	}
 

@@ -149,7 +149,10 @@ public class JobTests : GameTest
 		Assert.True(One<DrawLineManager>().lockInput);
 		Assert.All(engines, e => Assert.True(e.fire.activeSelf));
 		Up(8f, -3.5f);
-		Wait(1.2f);
+		Vector2 released = body.velocity;
+		Wait(0.5f);
+		Assert.Equal(released, body.velocity);
+		Wait(1.7f);
 		Assert.Equal(Vector2.zero, body.velocity);
 		Assert.False(One<DrawLineManager>().lockInput);
 		Assert.All(engines, e => Assert.False(e.fire.activeSelf));
@@ -218,6 +221,11 @@ public class JobTests : GameTest
 		Assert.Equal(2, Count("Star"));
 		Assert.Equal(5, GameController.countStars);
 		Assert.Equal(new Vector3(-3f, 0f, 0f), Find("Truck").transform.position);
+		SaveGameManager sgm = One<GameSceneManager>().sgm;
+		sgm.FromString(PlayerData.LoadLongLevel(1));
+		sgm.RestoreObjects();
+		Wait(0.1f);
+		Assert.Equal(1, Count("Line"));
 		Move("Cargo", 6f, -3.6f);
 		Wait(3.5f);
 		Assert.Equal("3", One<EndGameCounter>().GetComponent<Text>().text);
@@ -295,6 +303,14 @@ public class JobTests : GameTest
 		Assert.False(panel.sound.interactable);
 		Click("SettingsPanel.OnSettings");
 		Assert.False(panel.GetComponent<Animator>().GetBool("isOpen"));
+		Click("SettingsPanel.OnSettings");
+		Assert.All(panel.panelButtons, b => Assert.False(b.interactable));
+		Click("SettingsPanel.Close");
+		Assert.All(panel.panelButtons, b => Assert.True(b.interactable));
+		Click("SettingsPanel.Open");
+		Assert.True(panel.isOpen());
+		Click("SettingsPanel.OnSettings");
+		Assert.False(panel.isOpen());
 
 		PlayLevel(LevelsWorlds.underwater, 1);
 		SettingsPanelType2 slide = One<SettingsPanelType2>();
@@ -336,6 +352,7 @@ public class JobTests : GameTest
 		Click("GameUIHandle.OnButtonShare");
 		byte[] jpg = File.ReadAllBytes(ShareImage.imagePath);
 		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
+		Assert.True(Printed("Uri.parse(file://" + ShareImage.imagePath + ")"));
 		Assert.True(Printed("image/jpeg"));
 		Assert.True(Printed(".startActivity("));
 	}
@@ -445,6 +462,7 @@ public class JobTests : GameTest
 		try
 		{
 			Load("EditorScene");
+			Camera.main.transform.position += new Vector3(2f, 1f, 0f);
 			Click("EditorSystemPanel.OnButtonLoad");
 			Down(0f, -2.5f);
 			Drag(0.5f, -2.5f);
@@ -492,6 +510,9 @@ public class JobTests : GameTest
 		Move("Truck", 16f, -3.5f);
 		Wait(3f);
 		Assert.True(Camera.main.transform.position.x > 15f);
+		Rigidbody2D piece = Find("Piece1").GetComponent<Rigidbody2D>();
+		Assert.Equal(new Vector2(0f, 10f), piece.velocity);
+		Assert.True(piece.isKinematic);
 
 		Load("QuestOnTheGround");
 		One<GameSceneManager>().flashMessage.gameObject.SetActive(true);
