@@ -29,7 +29,7 @@ public class BezierPath {
         return u * u * u * p0 + 3f * u * u * t * p1 + 3f * u * t * t * p2 + t * t * t * p3;
     }
 
-    public List<Vector3> GetDrawingPoints2(){
+    public List<Vector3> GetDrawingPoints(){
         List<Vector3> drawingPoints = new List<Vector3>();
         // A curve of n points has 3n-2 control points: n-1 segments of four, sharing their ends.
         for(int i = 0; i + 3 < controlPoints.Count; i += 3){

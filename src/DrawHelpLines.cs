@@ -15,12 +15,11 @@ public class DrawHelpLines : Singleton<DrawHelpLines>
     void DrawLine( LineRecord rline )
     {
         // Placed one unit lower on z than this object.
-        GameObject g = (GameObject)Instantiate(DrawLinePrefab, transform.position - new Vector3(0, 0, 1), DrawLinePrefab.transform.rotation);
+        GameObject g = Instantiate(DrawLinePrefab, transform.position - new Vector3(0, 0, 1), DrawLinePrefab.transform.rotation);
         g.tag = "HelpLines";
         SpriteRenderer[] sprites = g.GetComponentsInChildren<SpriteRenderer>();
         LineRenderer lineRenderer = g.GetComponent<LineRenderer>();
         lineRenderer.sortingOrder = 11;
-        PolygonCollider2D edgeCollider = g.GetComponent<PolygonCollider2D>();
 
         Rigidbody2D body = g.GetComponent<Rigidbody2D>();
         // The prefab needs at least two SpriteRenderers. Hiding them and making the body kinematic
@@ -34,7 +33,7 @@ public class DrawHelpLines : Singleton<DrawHelpLines>
 
         BezierPath bPath = new BezierPath();
         bPath.Interpolate(rline.line, bezierScale);
-        List<Vector3> edges = bPath.GetDrawingPoints2();
+        List<Vector3> edges = bPath.GetDrawingPoints();
         lineRenderer.SetVertexCount(edges.Count);
         for (int i = 0; i < edges.Count; i ++)
         {

@@ -88,12 +88,12 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         set{
             // Any assignment, locking or unlocking, also drops the current stroke state back to
             // empty.
-            lineState = DrawLineManager.LineStates.empty;
+            lineState = LineStates.empty;
             _lockInput = value;
         }
     }
     public bool inDraw{
-        get{return lineState == DrawLineManager.LineStates.draw ;}
+        get{return lineState == LineStates.draw ;}
     }
 
     public bool underwaterMode = false;
@@ -181,7 +181,6 @@ public class DrawLineManager : Singleton<DrawLineManager> {
     public float maxPositionDelta = 0.2f;
 
     bool CanAddColliderPoint(List<Vector2> cpoints, Vector2 point){
-        int count = cpoints.Count;
         foreach(Vector2 cpoint in cpoints){
             // A collider point is rejected if it lies within colliderAccuracy of any point already
             // kept.
@@ -245,14 +244,14 @@ public class DrawLineManager : Singleton<DrawLineManager> {
     void RenderDrawLine(){
         BezierPath dynamicPath = new BezierPath ();
         dynamicPath.Interpolate (points, bezierScale);
-        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints2 (); 
+        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints (); 
         SetLinePoints (drawingPoints);
     }
 
     void OnEndRenderDrawLine(){
         BezierPath dynamicPath = new BezierPath ();
         dynamicPath.Interpolate (points, bezierScale);
-        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints2 (); 
+        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints (); 
         SetLinePoints (drawingPoints);
         SetColliderPoints (drawingPoints);
     }
@@ -271,7 +270,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
     
     Vector2 prevPosition{
         // This needs points to be non-empty. StartDraw always adds the first point.
-        get{return (Vector2)points[points.Count-1];}
+        get{return points[points.Count-1];}
     }
 
     Vector2 DrawDirrection(){
@@ -309,8 +308,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
 
     bool CheckRoundPoints(Vector2 point){
         foreach(Vector3 pt in points){
-            Vector2 checkingPoint = (Vector2)pt;
-            if(CheckEqual(checkingPoint, point, meshAccuracy)){
+            if(CheckEqual(pt, point, meshAccuracy)){
                 return true;
             }
         }
@@ -340,8 +338,8 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         // The margin is width * 0.6 (0.12 for width 0.2). The cast reaches that far past the
         // target, and a hit is pulled back by the same amount, so a new point stops short of a
         // wall instead of touching it.
-        float a1 = width/2f + width/10f;
-        RaycastHit2D[] hits = Physics2D.CircleCastAll (from, width/4f, direction, distants + a1 * Mathf.Sign(distants));
+        float margin = width/2f + width/10f;
+        RaycastHit2D[] hits = Physics2D.CircleCastAll (from, width/4f, direction, distants + margin * Mathf.Sign(distants));
 
         foreach(RaycastHit2D hit in hits){
             GameObject go = hit.collider.gameObject;
@@ -349,11 +347,11 @@ public class DrawLineManager : Singleton<DrawLineManager> {
             // Water, so the stroke never blocks itself.
             if(!go.CompareTag("Water") && hit.collider != null && go != goLine && go != pointsLine[0].gameObject && go != pointsLine[1].gameObject){
                 if(isY && !isX){
-                    res = hit.point.y - a1 * Mathf.Sign(distants);
+                    res = hit.point.y - margin * Mathf.Sign(distants);
                 }else if(!isY && isX){
-                    res = hit.point.x - a1 * Mathf.Sign(distants);
+                    res = hit.point.x - margin * Mathf.Sign(distants);
                 }else{
-                    res = Vector2.Distance(from, hit.point) - a1 * Mathf.Sign(distants);
+                    res = Vector2.Distance(from, hit.point) - margin * Mathf.Sign(distants);
                 }
                 break;
             }
@@ -364,7 +362,6 @@ public class DrawLineManager : Singleton<DrawLineManager> {
     bool FindCollider(out Vector2 hitPosition){
         bool result = false;
         
-        hitPosition = new Vector2 ();
         Vector2 from = prevPosition;
 
         hitPosition = curPosition;
@@ -440,7 +437,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         if(curPosition.y > bounds.min.y){
         
             //check walls
-            RaycastHit2D[] walls = Physics2D.CircleCastAll((Vector2)curPosition, width/2f, Vector3.down, 0f);
+            RaycastHit2D[] walls = Physics2D.CircleCastAll(curPosition, width/2f, Vector3.down, 0f);
             if(walls.Length > 0){
                 return false;
             }
@@ -455,7 +452,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
             Destroy(goLine);
         }
         
-        lineState = DrawLineManager.LineStates.empty;
+        lineState = LineStates.empty;
         DynamicIsKinematic(false);
         extCamera.SetActive(false);
     }
@@ -464,7 +461,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
 
     public GameObject BuildLine(SaveGameObject sgo){
         // The line is spawned one unit closer on z than the manager.
-        GameObject line = Instantiate (DrawLinePrefab, transform.position - new Vector3(0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation) as GameObject;
+        GameObject line = Instantiate (DrawLinePrefab, transform.position - new Vector3(0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation);
         PolygonCollider2D lineCollider = line.GetComponent<PolygonCollider2D> ();
         lineCollider.isTrigger = true;
         Rigidbody2D body = line.GetComponent<Rigidbody2D>();
@@ -483,7 +480,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
 
         BezierPath dynamicPath = new BezierPath ();
         dynamicPath.Interpolate (sgo.GetLinePoints(), bezierScale);
-        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints2 (); 
+        List<Vector3> drawingPoints = dynamicPath.GetDrawingPoints (); 
         lr.SetVertexCount(drawingPoints.Count);
         for(int i = 0; i < drawingPoints.Count; i++){
             lr.SetPosition(i, drawingPoints[i]);
@@ -538,7 +535,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         FreezeAllObjects();
         EventManager.SetEvent(eOnStartDraw, null);
 
-        goLine = Instantiate (DrawLinePrefab, transform.position - new Vector3(0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation) as GameObject;
+        goLine = Instantiate (DrawLinePrefab, transform.position - new Vector3(0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation);
         pointsLine = goLine.GetComponentsInChildren<SpriteRenderer>();
         line = goLine.GetComponent<LineRenderer> ();
         if(editHelpMode)
@@ -602,15 +599,15 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         extCamera.SetActive(false);
     }
     
-    DrawLineManager.LineStates OnMouseDown(){
+    LineStates OnMouseDown(){
         
         if(CanDraw()) {         
             //if draw available
             StartDraw();
-            return DrawLineManager.LineStates.draw;
+            return LineStates.draw;
         }else{
             //if draw is not available - tabance screen
-            return DrawLineManager.LineStates.toch;
+            return LineStates.toch;
         }
     }
 
@@ -634,22 +631,22 @@ public class DrawLineManager : Singleton<DrawLineManager> {
                 // moves above the line.
                 if(DrawablePosition(pos)){
                     lineState = LineStates.draw;
-                    pController.OnFirstPoint((Vector2)GetRawPosition());
+                    pController.OnFirstPoint(GetRawPosition());
                 }else{
                     lineState = LineStates.hold;
                 }
             }else if (lineState == LineStates.draw){
                 if(inputSystem.isUp){
                     lineState = LineStates.empty;
-                    pController.OnLastPoint((Vector2)GetRawPosition());
+                    pController.OnLastPoint(GetRawPosition());
                 }else{
-                    pController.OnNextPoint((Vector2)GetRawPosition());
+                    pController.OnNextPoint(GetRawPosition());
                 }
             }else if (lineState == LineStates.hold){
                 Vector3 pos = GetRawPosition();
                 if(DrawablePosition(pos)){
                     lineState = LineStates.draw;
-                    pController.OnFirstPoint((Vector2)GetRawPosition());
+                    pController.OnFirstPoint(GetRawPosition());
                 }
             }
         }
@@ -660,7 +657,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         FreezeAllObjects();
         EventManager.SetEvent(eOnStartDraw, null);
 
-        goLine = Instantiate(DrawLinePrefab, transform.position - new Vector3 (0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation) as GameObject;
+        goLine = Instantiate(DrawLinePrefab, transform.position - new Vector3 (0.0f, 0.0f, 1f), DrawLinePrefab.transform.rotation);
         pointsLine = goLine.GetComponentsInChildren<SpriteRenderer> ();
         line = goLine.GetComponent<LineRenderer> ();
         if (editHelpMode)
@@ -674,13 +671,10 @@ public class DrawLineManager : Singleton<DrawLineManager> {
         pointsLine [0].transform.localScale = new Vector3 (width, width, 1f);
         pointsLine [1].transform.position = pController.linePoints [0];
         pointsLine [1].transform.localScale = new Vector3 (width, width, 1f);
-
-        Vector2 last = pController.linePoints.Last ();
     }
 
     void cbOnDraw(){
         
-        Vector2 last = pController.linePoints.Last ();
         pointsLine[1].transform.position = pController.linePoints.Last ();
 
         SetLinePoints (SmoothingLine.Smothing (pController.linePoints));
@@ -742,7 +736,7 @@ public class DrawLineManager : Singleton<DrawLineManager> {
     List<Vector3> ToListVector3(List<Vector2> list){
         List<Vector3> listRes = new List<Vector3>();
         foreach(Vector2 v2 in list)
-            listRes.Add((Vector3)v2);
+            listRes.Add(v2);
         return listRes;
     }
 

@@ -170,7 +170,7 @@ public class EditorController : Singleton<EditorController> {
 
 	Vector2 GetTouchPosition() {
 		
-		return (Vector2)Camera.main.ScreenToWorldPoint(input.touchPosition);
+		return Camera.main.ScreenToWorldPoint(input.touchPosition);
 	}
 
 	void MoveSelectedObject(Vector3 pos) {

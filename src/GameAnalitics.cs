@@ -122,16 +122,14 @@ public class GameAnalitics : MonoBehaviour {
 
 	public static void EventBilling(string product) {
 		// Star totals per world give progress at purchase time.
-		int normalLevel = PlayerData.StarsCount (PlayerData.levelsData);
-		int underWaterLevel = PlayerData.StarsCount (PlayerData.underwaterLevelsData);
-
-
+		int groundStars = PlayerData.StarsCount (PlayerData.levelsData);
+		int waterStars = PlayerData.StarsCount (PlayerData.underwaterLevelsData);
 
 		Analytics.CustomEvent("EventBilling", new Dictionary<string, object>
 		                      {
 			{ "product", product },
-			{ "ground_stars", normalLevel },
-			{ "water_stars", underWaterLevel }
+			{ "ground_stars", groundStars },
+			{ "water_stars", waterStars }
 		});
 	}
 }

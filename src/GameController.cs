@@ -1,4 +1,7 @@
 using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using System.Collections;
 
 /// <summary>
 /// Scene-level coordinator for one level: runs the win countdown, records progress in PlayerData
@@ -25,7 +28,7 @@ public class GameController : Singleton<GameController> {
 
 	public GameObject winDialog;
 
-	public UnityEngine.UI.Image helpDialog;
+	public Image helpDialog;
 
 	private bool lockHelpDialog;
 
@@ -59,23 +62,23 @@ public class GameController : Singleton<GameController> {
 	/// Win sequence: show digits 1..3, each waiting for EndCounter to report it finished; a drop
 	/// off the target stops the count, and the level is not won.
 	/// </summary>
-	private System.Collections.IEnumerator EndTheGame() {
+	private IEnumerator EndTheGame() {
 		isDropTarget = false;
 		// Reached the end of a level, so the restart count is reset here.
 		countRestarts = 0;
 		for (int i = 1; i < 4; i++) {
 			isEndShowDigit = false;
-			Singleton<EndCounter>.instance.ShowDigit(i);
+			EndCounter.instance.ShowDigit(i);
 			while (!isEndShowDigit && !isDropTarget) {
 				yield return 0;
 			}
 			if (isDropTarget) yield break;
 		}
-		Singleton<Screenshoot>.instance.grab = true;
+		Screenshoot.instance.grab = true;
 		GameAnalitics.EventEndLevel(curLevel);
 		// Input is locked before the ad and the win dialog so no new line can be drawn after the
 		// win is decided.
-		Singleton<DrawLineManager>.instance.lockInput = true;
+		DrawLineManager.instance.lockInput = true;
 		// One frame is yielded after setting the screenshot grab flag, so the capture can happen
 		// before the ad and the dialog are shown.
 		yield return 0;
@@ -83,12 +86,12 @@ public class GameController : Singleton<GameController> {
 
 		lockHelpDialog = true;
 		EventManager.SetEvent(eEndTheGame, null);
-		Singleton<Screenshoot>.instance.ShowScreenshoot();
+		Screenshoot.instance.ShowScreenshoot();
 		// Progress must be written before the win dialog appears, because the dialog can lead on
 		// to the next level.
 		UpdateLavelsData();
 		winDialog.SetActive(true);
-		Singleton<WinDialog>.instance.ShowStars(countStars);
+		WinDialog.instance.ShowStars(countStars);
 		yield return new WaitForSeconds(1f);
 		if (Everyplay.IsRecording())
 		{
@@ -104,7 +107,7 @@ public class GameController : Singleton<GameController> {
 		// resets it to zero.
 		countRestarts++;
 		GameAnalitics.EventRestart(curLevel);
-		UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		SceneManager.LoadScene(SceneManager.GetActiveScene().name);
 	}
 
 	private void OnEndShowDigit(object arg) {
@@ -283,9 +286,9 @@ public class GameController : Singleton<GameController> {
 
 		// Help cannot open after a win, since lockHelpDialog is set in EndTheGame, or while a line
 		// is being drawn. Showing it also locks drawing input.
-		if (!lockHelpDialog && !Singleton<DrawLineManager>.instance.inDraw) {
+		if (!lockHelpDialog && !DrawLineManager.instance.inDraw) {
 			helpDialog.gameObject.SetActive(show);
-			Singleton<DrawLineManager>.instance.lockInput = show;
+			DrawLineManager.instance.lockInput = show;
 		}
 	}
 

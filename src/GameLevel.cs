@@ -17,10 +17,10 @@ public class GameLevel : ScriptableObject {
 	/// matches the count found.
 	/// </summary>
 	public void Build() {
-		GameObject[] array = GameObject.FindGameObjectsWithTag("LevelShape");
-		levelShapes = new StaticShape[array.Length];
-		for (int i = 0; i < array.Length; i++) {
-			levelShapes[i] = ToShape(array[i]);
+		GameObject[] shapeObjects = GameObject.FindGameObjectsWithTag("LevelShape");
+		levelShapes = new StaticShape[shapeObjects.Length];
+		for (int i = 0; i < shapeObjects.Length; i++) {
+			levelShapes[i] = ToShape(shapeObjects[i]);
 		}
 	}
 }

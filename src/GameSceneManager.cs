@@ -27,11 +27,11 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 	}
 
 	public void OnDiskButton() {
-		Singleton<DiskDialog>.instance.Show(true);
+		DiskDialog.instance.Show(true);
 	}
 
 	private IEnumerator coOnGameEnd() {
-		Singleton<Screenshoot>.instance.grab = true;
+		Screenshoot.instance.grab = true;
 		yield return 0;
 	}
 
@@ -40,13 +40,13 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 	/// aborts the count and gives input back.
 	/// </summary>
 	private IEnumerator coEndGameCounter() {
-		Singleton<Truck>.instance.TruckMove(false, DurectionTruck.down);
-		Singleton<DrawLineManager>.instance.lockInput = true;
+		Truck.instance.TruckMove(false, DurectionTruck.down);
+		DrawLineManager.instance.lockInput = true;
 		for (int i = 1; i <= 3; i++) {
 			if (isDropTarget) {
 				break;
 			}
-			Singleton<EndGameCounter>.instance.ShowDigit(i);
+			EndGameCounter.instance.ShowDigit(i);
 			yield return new WaitForSeconds(1f);
 		}
 		if (!isDropTarget) {
@@ -54,7 +54,7 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 			StartCoroutine(coOnGameEnd());
 		}
 		else {
-			Singleton<DrawLineManager>.instance.lockInput = false;
+			DrawLineManager.instance.lockInput = false;
 		}
 	}
 
@@ -91,11 +91,11 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 		sData = sgm.ToString();
 		PlayerData.SaveLongLevel(sData, GameController.curLevel);
 		EventManager.SetEvent(eOnGameSave, sgm);
-		Singleton<DiskDialog>.instance.Show(false);
+		DiskDialog.instance.Show(false);
 	}
 
 	private void OnNewLineObject(object arg) {
-		sgm.NewLineObject((List<Vector3>)arg, Singleton<DrawLineManager>.instance.goLine);
+		sgm.NewLineObject((List<Vector3>)arg, DrawLineManager.instance.goLine);
 	}
 
 	/// <summary>
@@ -111,7 +111,7 @@ public class GameSceneManager : Singleton<GameSceneManager> {
 			sgm.FromString(sData);
 			sgm.RestoreObjects();
 			EventManager.SetEvent(eOnGameRestore, sgm);
-			Singleton<DiskDialog>.instance.Show(false);
+			DiskDialog.instance.Show(false);
 		}
 	}
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class GameSceneStars : MonoBehaviour {
-	private UnityEngine.UI.Text text;
+	private Text text;
 
 	private bool isFirstFigure;
 
@@ -32,7 +33,7 @@ public class GameSceneStars : MonoBehaviour {
 	}
 
 	private void Start() {
-		text = GetComponentInChildren<UnityEngine.UI.Text>();
+		text = GetComponentInChildren<Text>();
 		EventManager.Subscribe(DrawLineManager.eOnstopDraw, OnNewLine);
 		EventManager.Subscribe(Star.eAddStar, OnAddStar);
 		EventManager.Subscribe(GameSceneManager.eOnGameRestore, OnAddStar);

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.UI;
 using DG.Tweening;
 
 public class GameStar : MonoBehaviour {
-	public UnityEngine.UI.Image image;
+	public Image image;
 
 	/// <summary>
 	/// Fades in over 0.2s and springs the scale up to 1 with OutBack.

@@ -1,11 +1,12 @@
 using UnityEngine;
+using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 
 public class GameUIHandle : Singleton<GameUIHandle> {
 	public GameObject askDialog;
 	public GameObject errorDialog;
-	public UnityEngine.UI.Toggle recButtonState;
+	public Toggle recButtonState;
 	private int lastHelpLevel = -1;
 
 	public static string eOnStartMoveButton = "OnStartMoveButton";
@@ -32,36 +33,36 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 
 	public void OnSpaceMoveButton(int dir) {
-		if (!Singleton<DrawLineManager>.instance.lockInput) {
-			Singleton<SpaceTruck>.instance.TruckMove((DurectionTruck)dir);
+		if (!DrawLineManager.instance.lockInput) {
+			SpaceTruck.instance.TruckMove((DurectionTruck)dir);
 		}
 	}
 
 	public void OnStartMoveButton(int dir) {
-		if (!Singleton<DrawLineManager>.instance.lockInput) {
-			Singleton<Truck>.instance.TruckMove(true, (DurectionTruck)dir);
+		if (!DrawLineManager.instance.lockInput) {
+			Truck.instance.TruckMove(true, (DurectionTruck)dir);
 			PlayTruckMove(true);
 			EventManager.SetEvent(eOnStartMoveButton, dir);
 		}
 	}
 
 	public void OnStopMoveButton(int dir) {
-		if (!Singleton<DrawLineManager>.instance.lockInput) {
-			Singleton<Truck>.instance.TruckMove(false, (DurectionTruck)dir);
+		if (!DrawLineManager.instance.lockInput) {
+			Truck.instance.TruckMove(false, (DurectionTruck)dir);
 			PlayTruckMove(false);
 		}
 	}
 
 	public void OnButtonRestart() {
 		PlaySoundButtonClick();
-		Singleton<EveryPlayController>.instance.StopRecord();
-		Singleton<GameController>.instance.Restart();
+		EveryPlayController.instance.StopRecord();
+		GameController.instance.Restart();
 	}
 
 	public void OnButtonHome() {
 		PlaySoundButtonClick();
 		GameController.countRestarts = 0;
-		Singleton<EveryPlayController>.instance.StopRecord();
+		EveryPlayController.instance.StopRecord();
 		// Ground and quest worlds share one level-select scene.
 		if (GameController.curWorld == LevelsWorlds.GroundWorld) {
 			SceneManager.LoadScene("LevelsScene");
@@ -116,7 +117,7 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 
 	public void OnButtonHelp() {
 		PlaySoundButtonClick();
-		Singleton<DrawLineManager>.instance.lockInput = true;
+		DrawLineManager.instance.lockInput = true;
 		// Help already paid for on this level opens straight away; otherwise an ad must be watched
 		// first.
 		if (lastHelpLevel == GameController.curLevel) {
@@ -141,11 +142,11 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 
 	private void OnDoCloseComplete(Transform transform) {
 		transform.gameObject.SetActive(false);
-		Singleton<DrawLineManager>.instance.lockInput = false;
+		DrawLineManager.instance.lockInput = false;
 	}
 
 	public void OnButtonShare() {
-		Singleton<Screenshoot>.instance.SaveScreenhot();
+		Screenshoot.instance.SaveScreenhot();
 		ShareImage.Share();
 	}
 
@@ -169,7 +170,7 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 
 	private void ShowHelp(object arg) {
-		Singleton<GameController>.instance.ShowHelpDialod(true);
+		GameController.instance.ShowHelpDialod(true);
 	}
 
 	public void OnAskDlg(bool isok) {
@@ -183,24 +184,24 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 			}
 			else {
 				GameAnalitics.EventTouchHelp(GameController.curLevel, false);
-				Singleton<DrawLineManager>.instance.lockInput = true;
+				DrawLineManager.instance.lockInput = true;
 				errorDialog.SetActive(true);
 			}
 		}
 		else {
-			Singleton<DrawLineManager>.instance.lockInput = false;
+			DrawLineManager.instance.lockInput = false;
 			GameAnalitics.EventDiscardHelp(GameController.curLevel);
 		}
 	}
 
 	public void OnErrorDlgClose() {
 		errorDialog.SetActive(false);
-		Singleton<DrawLineManager>.instance.lockInput = false;
+		DrawLineManager.instance.lockInput = false;
 	}
 
 	public void OnCloseHelp() {
 		PlaySoundButtonClick();
-		Singleton<GameController>.instance.ShowHelpDialod(false);
+		GameController.instance.ShowHelpDialod(false);
 	}
 
 	private void OnDisable() {
@@ -209,14 +210,14 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 	public void OnButtonRecord() {
 		if (recButtonState.isOn) {
-			Singleton<EveryPlayController>.instance.StartRecord();
+			EveryPlayController.instance.StartRecord();
 		} else {
-			Singleton<EveryPlayController>.instance.StopRecord();
-			if (Singleton<SettingsPanel>.instance != null) {
-				Singleton<SettingsPanel>.instance.EnablePlayButton();
-				Singleton<SettingsPanel>.instance.Open();
-			} else if (Singleton<SettingsPanelType2>.instance != null) {
-				Singleton<SettingsPanelType2>.instance.EnablePlayButton();
+			EveryPlayController.instance.StopRecord();
+			if (SettingsPanel.instance != null) {
+				SettingsPanel.instance.EnablePlayButton();
+				SettingsPanel.instance.Open();
+			} else if (SettingsPanelType2.instance != null) {
+				SettingsPanelType2.instance.EnablePlayButton();
 			}
 			// Recording counts as available once it has been stopped through this toggle.
 			GameController.haveRecordedVideo = true;
@@ -224,18 +225,18 @@ public class GameUIHandle : Singleton<GameUIHandle> {
 	}
 
 	public void OnButtonPlay() {
-		Singleton<EveryPlayController>.instance.PlayLastRecording();
+		EveryPlayController.instance.PlayLastRecording();
 	}
 
 	public void OnButtonShow() {
-		Singleton<EveryPlayController>.instance.Show();
+		EveryPlayController.instance.Show();
 	}
 
 	private void Update() {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			// The back key closes help first; only when help is closed does it leave to the level
 			// select.
-			if (Singleton<GameController>.instance.helpDialog.gameObject.activeInHierarchy) {
+			if (GameController.instance.helpDialog.gameObject.activeInHierarchy) {
 				OnCloseHelp();
 				return;
 			}

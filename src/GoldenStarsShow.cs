@@ -1,10 +1,11 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class GoldenStarsShow : Singleton<GoldenStarsShow> {
-	private UnityEngine.UI.Text text;
+	private Text text;
 
 	private void Start() {
-		text = GetComponent<UnityEngine.UI.Text>();
+		text = GetComponent<Text>();
 		// Also refreshed every frame in Update, so the delayed call matters only for the first
 		// frame.
 		Invoke("UpdateView", 0.01f);

@@ -15,15 +15,14 @@ public class HelpDialog : MonoBehaviour {
 	private bool IsHaveYoutubeHit() {
 		// A hint video exists only when the level index is inside the links array and its entry is
 		// not empty.
-		bool haveYoutubeHelp = Singleton<YoutubeLinks>.instance != null
-			&& GameController.curLevel < Singleton<YoutubeLinks>.instance.youtubeLinks.Length
-			&& Singleton<YoutubeLinks>.instance.youtubeLinks[GameController.curLevel] != string.Empty;
-		return haveYoutubeHelp;
+		return YoutubeLinks.instance != null
+			&& GameController.curLevel < YoutubeLinks.instance.youtubeLinks.Length
+			&& YoutubeLinks.instance.youtubeLinks[GameController.curLevel] != string.Empty;
 	}
 
 	private void SetHelpSprite() {
 		youtubeHit.SetActive(IsHaveYoutubeHit());
-		Singleton<DrawHelpLines>.instance.Draw(GameController.curLevel);
+		DrawHelpLines.instance.Draw(GameController.curLevel);
 	}
 
 	private void OnDisable() {

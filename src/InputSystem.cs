@@ -54,7 +54,7 @@ public class InputSystem : MonoBehaviour {
 	private void Update() {
 
 		// Locked input freezes every state, so a release during the lock is never reported.
-		if (Singleton<DrawLineManager>.instance && Singleton<DrawLineManager>.instance.lockInput) return;
+		if (DrawLineManager.instance && DrawLineManager.instance.lockInput) return;
 
 		// The mouse path runs only when there are no touches, so a touch does not count twice on
 		// devices that also fake mouse input.
@@ -77,7 +77,7 @@ public class InputSystem : MonoBehaviour {
 		// reported once and touchID is set to -1, so no second up follows.
 		if (!isTouch) {
 			if (!touchMode) {
-				if (Input.touchCount <= 0) { if (!isTouch) return; }
+				if (Input.touchCount <= 0) return;
 				touchID = Input.touches[0].fingerId;
 				touchPosition = Input.touches[0].position;
 				touchMode = true;

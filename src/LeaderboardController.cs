@@ -77,7 +77,7 @@ public class LeaderboardController : MonoBehaviour {
 
     public IEnumerator LoadData()
     {
-        modeID = int.Parse("14");
+        modeID = 14;
 
         yield return StartCoroutine(HTTPControllerScript.SubmitScore(1, _myName, modeID, result =>
         {

@@ -79,7 +79,7 @@ public class LevelsUIHandle : Singleton<LevelsUIHandle> {
 		if (GetLevels (GameController.curWorld) [level].access == LevelAccessType.close) {
 			// Remembered for OnButtonUseGoldStars or UnlockLevel.
 			selectedLevel = level;
-			Singleton<PurchaseUI>.instance.ShowOpenLevelDialog ();
+			PurchaseUI.instance.ShowOpenLevelDialog ();
 			return;
 		}
 		GameController.curLevel = level;

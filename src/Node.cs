@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One grid cell. yCoord is the cell centre's world y, not a height; PathMap always passes 0 for
-/// zCoord.
+/// One grid cell. xCoord and yCoord are the cell centre's world position; PathMap always passes 0
+/// for zCoord.
 /// </summary>
 public class Node
 {
@@ -21,11 +21,11 @@ public class Node
 	public bool walkable = true;
 	public int sortedIndex = -1;
 
-	public Node(int indexX, int indexY, float height, int idValue, float xcoord, float zcoord, bool w, Node p = null)
+	public Node(int indexX, int indexY, float ycoord, int idValue, float xcoord, float zcoord, bool w, Node p = null)
 	{
 		x = indexX;
 		y = indexY;
-		yCoord = height;
+		yCoord = ycoord;
 		ID = idValue;
         xCoord = xcoord;
         zCoord = zcoord;

@@ -40,7 +40,7 @@ public static class NuzzleBorder
         int dirIndex = -1;
         float distance = size * 2;
 
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < directions.Length; i++)
         {
             float d = SimplePath.ColliderDistance(directions[i], point, size*2);
             if(d < distance)

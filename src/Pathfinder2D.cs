@@ -278,23 +278,22 @@ public static class Pathfinder2D
 	{
 
         int aggro = HeuristicAggression >= 0 ? HeuristicAggression : 0;
-		return (int)(Mathf.Abs(x - endNode.x) * (10 + 10 * aggro)) + (int)(Mathf.Abs(y - endNode.y) * (10 + 10 * aggro));
+		return Mathf.Abs(x - endNode.x) * (10 + 10 * aggro) + Mathf.Abs(y - endNode.y) * (10 + 10 * aggro);
 	}
 
     static int GetHeuristics(Node a, Node b)
     {
 
         int aggro = HeuristicAggression >= 0 ? HeuristicAggression : 0;
-        return (int)(Mathf.Abs(a.x - b.x) * (10 + 10 * aggro)) + (int)(Mathf.Abs(a.y - b.y) * (10 + 10 * aggro));
+        return Mathf.Abs(a.x - b.x) * (10 + 10 * aggro) + Mathf.Abs(a.y - b.y) * (10 + 10 * aggro);
     }
 
     /// <summary>
-    /// The third argument is the other cell's x and the fourth its y. 10 for a straight step, 14
-    /// for a diagonal, about 10 times root 2.
+    /// 10 for a straight step, 14 for a diagonal, about 10 times root 2.
     /// </summary>
-    static int GetMovementCost(int x, int y, int j, int i)
+    static int GetMovementCost(int x, int y, int otherX, int otherY)
 	{
-		if(x == j || y == i)
+		if(x == otherX || y == otherY)
 		{
 			return 10;
 		}
@@ -337,8 +336,7 @@ public static class Pathfinder2D
 			{
 				
                 
-				// Integer division already floors; index 0 is handled before parent is used.
-				int parent = Mathf.FloorToInt((index - 1) / 2);
+				int parent = (index - 1) / 2;
 			
 				if(index == 0)
 				{
@@ -347,9 +345,9 @@ public static class Pathfinder2D
 				} else if( sortedOpenList[index].F < sortedOpenList[parent].F)
 				{
 					
-					NodeSearch gcScore = sortedOpenList[parent];
+					NodeSearch displaced = sortedOpenList[parent];
 					sortedOpenList[parent] = sortedOpenList[index];
-					sortedOpenList[index] = gcScore;
+					sortedOpenList[index] = displaced;
 	
 					openList[sortedOpenList[index].ID].sortedIndex = index;
 					openList[sortedOpenList[parent].ID].sortedIndex = parent;
@@ -378,7 +376,7 @@ public static class Pathfinder2D
 		while(found)
 		{
 			
-			int parent = Mathf.FloorToInt((index - 1) / 2);
+			int parent = (index - 1) / 2;
 			
 			if(index == 0)
 			{
@@ -387,9 +385,9 @@ public static class Pathfinder2D
 				openList[sortedOpenList[index].ID].sortedIndex = 0;
 			} else if( sortedOpenList[index].F < sortedOpenList[parent].F)
 			{
-				NodeSearch gcScore = sortedOpenList[parent];
+				NodeSearch displaced = sortedOpenList[parent];
 				sortedOpenList[parent] = sortedOpenList[index];
-				sortedOpenList[index] = gcScore;
+				sortedOpenList[index] = displaced;
 				
 				openList[sortedOpenList[index].ID].sortedIndex = index;
 				openList[sortedOpenList[parent].ID].sortedIndex = parent;
@@ -466,9 +464,9 @@ public static class Pathfinder2D
 					break;
 				}
 				
-				NodeSearch gcScore = sortedOpenList[i];
+				NodeSearch displaced = sortedOpenList[i];
 				sortedOpenList[i] = sortedOpenList[swap];
-				sortedOpenList[swap] = gcScore;
+				sortedOpenList[swap] = displaced;
 				openList[sortedOpenList[i].ID].sortedIndex = i;
 				openList[sortedOpenList[swap].ID].sortedIndex = swap;
 				i = swap;
@@ -488,13 +486,13 @@ public static class Pathfinder2D
     /// Draws an X of half-width size: green for walkable, red for blocked. Debug lines show in the
     /// Scene view for one frame.
     /// </summary>
-    public static void DrawCell(float x, float y, float size, bool isWal)
+    public static void DrawCell(float x, float y, float size, bool isWalkable)
     {
 
         Debug.DrawLine(new Vector3(x - size, y + size, 0), new Vector3(x + size, y - size, 0), 
-            (isWal == false) ? Color.red : Color.green);
+            (isWalkable == false) ? Color.red : Color.green);
         Debug.DrawLine(new Vector3(x - size, y - size, 0), new Vector3(x + size, y + size, 0),
-            (isWal == false) ? Color.red : Color.green);
+            (isWalkable == false) ? Color.red : Color.green);
         
 
     }
@@ -503,16 +501,12 @@ public static class Pathfinder2D
     {
         if (Map != null)
         {
-            Node[,] n = Map;
-
-            int nLen = n.GetLength(0);
-            int nLen1 = n.GetLength(1);
-            for (int i = 0; i < nLen; i += 1)
+            for (int i = 0; i < Map.GetLength(0); i++)
             {
-                for (int j = 0; j < nLen1; j++)
+                for (int j = 0; j < Map.GetLength(1); j++)
                 {
-                    Node no = n[i, j];
-                    DrawCell(no.xCoord, no.yCoord, 0.1f, no.walkable);
+                    Node node = Map[i, j];
+                    DrawCell(node.xCoord, node.yCoord, 0.1f, node.walkable);
                 }
             }
         }

@@ -229,19 +229,19 @@ public class PlayerData {
 		}
 			
 		
-		_isRated = PlayerPrefs.GetInt (isRatedTag, 0) == 1 ? true : false;
+		_isRated = PlayerPrefs.GetInt (isRatedTag, 0) == 1;
 		// Music, sound and ads default to on; the world locks default to locked.
-		_isMusik = PlayerPrefs.GetInt (isMusikTag, 1) == 1 ? true : false;
-		_isSound = PlayerPrefs.GetInt (isSoundTag, 1) == 1 ? true : false;
-		_isMagnifier = PlayerPrefs.GetInt (isMagnifierTag, 0) == 1 ? true : false;
-		_isUWLock = PlayerPrefs.GetInt (isUWLockTag, 1) == 1 ? true : false;
-		_isSpaceLock = PlayerPrefs.GetInt (isSpaceLockTag, 1) == 1 ? true : false;
-		_isSQuestLock = PlayerPrefs.GetInt (isSQuestLockTag, 1) == 1 ? true : false;
+		_isMusik = PlayerPrefs.GetInt (isMusikTag, 1) == 1;
+		_isSound = PlayerPrefs.GetInt (isSoundTag, 1) == 1;
+		_isMagnifier = PlayerPrefs.GetInt (isMagnifierTag, 0) == 1;
+		_isUWLock = PlayerPrefs.GetInt (isUWLockTag, 1) == 1;
+		_isSpaceLock = PlayerPrefs.GetInt (isSpaceLockTag, 1) == 1;
+		_isSQuestLock = PlayerPrefs.GetInt (isSQuestLockTag, 1) == 1;
 
 		_newInfoMoreGames = PlayerPrefs.GetInt (newInfoMoreGamesTag, 0);
 
-		_isAds = PlayerPrefs.GetInt (isAdsTag, 1) == 1 ? true : false;
-		_isHaveBilling = PlayerPrefs.GetInt (isHaveBillingTag, 0) == 1 ? true : false;
+		_isAds = PlayerPrefs.GetInt (isAdsTag, 1) == 1;
+		_isHaveBilling = PlayerPrefs.GetInt (isHaveBillingTag, 0) == 1;
 		_goldStars = PlayerPrefs.GetInt (goldStarsTag, 0);
 
 		// SoundManager.instance must already exist when this runs with music on.

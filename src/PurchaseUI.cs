@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 using System;
+using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.UI;
 
@@ -58,7 +59,7 @@ public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
 
 	public void Buy(int pack) {
 
-		storeController.InitiatePurchase(new System.Collections.Generic.List<string>(inventory.items.Keys)[pack]);
+		storeController.InitiatePurchase(new List<string>(inventory.items.Keys)[pack]);
 	}
 
 	public void RestorePurchases() {
@@ -103,7 +104,7 @@ public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
 
 	public void OnUseStar() {
 
-		Singleton<LevelsUIHandle>.instance.OnButtonUseGoldStars();
+		LevelsUIHandle.instance.OnButtonUseGoldStars();
 		OnExitOpenLevelDialog();
 	}
 
@@ -123,8 +124,8 @@ public class PurchaseUI:Singleton<PurchaseUI>, IStoreListener {
 
 	private void OnUnlockLvl() {
 
-		Singleton<PurchaseUI>.instance.Disable();
-		Singleton<LevelsUIHandle>.instance.UnlockLevel();
+		PurchaseUI.instance.Disable();
+		LevelsUIHandle.instance.UnlockLevel();
 		AdsController.OnRewardedVideoComplete -= OnUnlockLvl;
 	}
 

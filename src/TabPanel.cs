@@ -61,7 +61,7 @@ public class TabPanel : MonoBehaviour
         // and 2 gold are left.
         if ((PlayerData.AllPlayerStarsCount() + PlayerData.goldStars) >= acssessQuest)
         {
-            Singleton<PurchaseUI>.instance.Disable();
+            PurchaseUI.instance.Disable();
             //отнять нужное количество
             int diff = acssessQuest - PlayerData.AllPlayerStarsCount();
             // Nothing is deducted when earned stars already reach the threshold (diff 0 or less).
@@ -76,8 +76,8 @@ public class TabPanel : MonoBehaviour
         }
         else
         {
-            Singleton<PurchaseUI>.instance.ShowDialog(BuildAskBuyStarsMessage(), 
-               Localizator.instance.GetText("Ok"), Localizator.instance.GetText("Buy"), ()=> {Singleton<PurchaseUI>.instance.OpenShop();});
+            PurchaseUI.instance.ShowDialog(BuildAskBuyStarsMessage(), 
+               Localizator.instance.GetText("Ok"), Localizator.instance.GetText("Buy"), ()=> {PurchaseUI.instance.OpenShop();});
         }
     }
 
@@ -107,7 +107,7 @@ public class TabPanel : MonoBehaviour
 
     void ShowAccessDialog()
     {
-        Singleton<PurchaseUI>.instance.ShowDialog(BuildErrorStarsMessage(),
+        PurchaseUI.instance.ShowDialog(BuildErrorStarsMessage(),
                 Localizator.instance.GetText("No"), Localizator.instance.GetText("Yes"), OnUseGoldStars);
     }
 
