@@ -14,7 +14,7 @@ public class ScrollMenu : Singleton<ScrollMenu> {
 	/// <summary>
 	/// Page index is level / 12. For example, levels 0-11 are on page 0 and level 25 is on page 2.
 	/// </summary>
-	private int levlesPerSheet = 12;
+	private int levelsPerSheet = 12;
 	public int curMenu;
 	public float pos;
 	public MenuPoints mpoints;
@@ -65,7 +65,7 @@ public class ScrollMenu : Singleton<ScrollMenu> {
 	}
 
 	private int GetSheetByLastLevel(int level) {
-		return level / levlesPerSheet;
+		return level / levelsPerSheet;
 	}
 
 	public void ShowLastOpenedLevel() {
@@ -82,13 +82,13 @@ public class ScrollMenu : Singleton<ScrollMenu> {
 	private int GetStepByPos () {
 		
 		// Rounds the normalized position to the nearest page, clamped to 0..countMenu-1. For
-		// example, at 0.4: step 1, e 0.25, and 0.4 > 0.375, so the result is page 2.
+		// example, at 0.4: step 1, stepPosition 0.25, and 0.4 > 0.375, so the result is page 2.
 		int step = (int)(scroll.horizontalNormalizedPosition / menuStep);
-		float e = step * menuStep;
-		if (scroll.horizontalNormalizedPosition > e + (menuStep / 2)) {
+		float stepPosition = step * menuStep;
+		if (scroll.horizontalNormalizedPosition > stepPosition + (menuStep / 2)) {
 			if (step < countMenu - 1)
 				step++;
-		} else if (scroll.horizontalNormalizedPosition < e - (menuStep / 2)) {
+		} else if (scroll.horizontalNormalizedPosition < stepPosition - (menuStep / 2)) {
 			if (step > 0)
 				step--;
 		}

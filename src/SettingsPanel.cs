@@ -34,22 +34,21 @@ public class SettingsPanel : Singleton<SettingsPanel>
     public void OnSettings()
     {
         
-        // `playOpen` is the state after the toggle. The same value goes to GameController and to
+        // `willOpen` is the state after the toggle. The same value goes to GameController and to
         // the button lock, so the other panel buttons are locked while the panel is open.
-        bool playOpen = !animator.GetBool("isOpen");
-        GameController.instance.isSettingsOpen = playOpen;
+        bool willOpen = !animator.GetBool("isOpen");
+        GameController.instance.isSettingsOpen = willOpen;
 
 
         animator.SetBool("isOpen", !animator.GetBool("isOpen"));
-        LockPanelButtons(playOpen);
+        LockPanelButtons(willOpen);
     }
 
     public void Close()
     {
-        bool playOpen = false;
-        GameController.instance.isSettingsOpen = playOpen;
-        animator.SetBool("isOpen", playOpen);
-        LockPanelButtons(playOpen);
+        GameController.instance.isSettingsOpen = false;
+        animator.SetBool("isOpen", false);
+        LockPanelButtons(false);
     }
 
     public void EnablePlayButton()
@@ -60,9 +59,8 @@ public class SettingsPanel : Singleton<SettingsPanel>
     public void Open()
     {
         
-        bool playOpen = true; 
-        GameController.instance.isSettingsOpen = playOpen;
-        animator.SetBool("isOpen", playOpen);
+        GameController.instance.isSettingsOpen = true;
+        animator.SetBool("isOpen", true);
     }
 
     void UpdatePanel()

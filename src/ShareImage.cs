@@ -6,7 +6,7 @@ public class ShareImage : MonoBehaviour {
     /// Fixed file name under persistentDataPath. Share sends the file Screenshoot.SaveScreenhot
     /// writes there.
     /// </summary>
-    public static string imagePath = Application.persistentDataPath + "/"+ "share.jpg";
+    public static string imagePath = Application.persistentDataPath + "/share.jpg";
 
     // share
     public static void Share()

@@ -95,15 +95,15 @@ public static class SimplePath
     // return true if point path process
     public static bool GetFirstPoint(List<Vector2> points, Vector2 from, Vector2 to, float lineWidth)
     {
-        bool sfrom = isWalkablePosition(from, lineWidth);
-        bool sto = isWalkablePosition(to, lineWidth);
+        bool fromWalkable = isWalkablePosition(from, lineWidth);
+        bool toWalkable = isWalkablePosition(to, lineWidth);
 
         // Example: a width of 0.5 gives 0.05.
         float minDistance = lineWidth / 10f;
 
         // Acts only when the destination is clear and the start is blocked. Any other combination
         // adds nothing and returns false.
-        if (sto && !sfrom)
+        if (toWalkable && !fromWalkable)
         {
             float distance = DistanceToCollider(to, from, lineWidth);
             if (distance < minDistance)

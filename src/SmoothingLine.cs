@@ -56,22 +56,22 @@ public class SmoothingLine
         for (int i = 2; i < input.Count; i++)
         {
             // Directions come from input points only, never from inserted ones.
-            Vector2 dir0 = SmoothingLine.Direction(input[i - 2], input[i - 1]);
-            Vector2 dir1 = SmoothingLine.Direction(input[i - 1], input[i]);
+            Vector2 dir0 = Direction(input[i - 2], input[i - 1]);
+            Vector2 dir1 = Direction(input[i - 1], input[i]);
             float angle = Vector2.Angle(dir0, dir1);
 
             if (angle > limit)
             {
                 // Example: a 100 degree turn gives 3 steps of 30 degrees; the remaining 10 degrees
                 // is covered by the segment into `input[i]`.
-                int segmentCount = (int)(angle / SmoothingLine.angleStep);
+                int segmentCount = (int)(angle / angleStep);
                 var localCross = Vector3.Cross(dir0, dir1);
 
                 // A positive cross z means `dir1` lies counter-clockwise of `dir0`.
                 int direction = (localCross.z > 0 ? 1 : -1);
                 while (segmentCount-- > 0)
                 {
-                    result.Add(StepPoint(result[result.Count - 1], ref dir0, SmoothingLine.angleStep * direction));
+                    result.Add(StepPoint(result[result.Count - 1], ref dir0, angleStep * direction));
                 }
             }
 
@@ -94,19 +94,19 @@ public class SmoothingLine
 
         for (int i = 2; i < input.Count; i++)
         {
-            Vector2 dir0 = SmoothingLine.Direction(input[i - 2], input[i - 1]);
-            Vector2 dir1 = SmoothingLine.Direction(input[i - 1], input[i]);
+            Vector2 dir0 = Direction(input[i - 2], input[i - 1]);
+            Vector2 dir1 = Direction(input[i - 1], input[i]);
             float angle = Vector2.Angle(dir0, dir1);
 
             if (angle > limit)
             {
-                int segmentCount = (int)(angle / SmoothingLine.angleStep);
+                int segmentCount = (int)(angle / angleStep);
                 var localCross = Vector3.Cross(dir0, dir1);
 
                 int direction = (localCross.z > 0 ? 1 : -1);
                 while (segmentCount-- > 0)
                 {
-                    result.Add(StepPoint(result[result.Count - 1], ref dir0, SmoothingLine.angleStep * direction));
+                    result.Add(StepPoint(result[result.Count - 1], ref dir0, angleStep * direction));
                 }
             }
 

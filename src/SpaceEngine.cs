@@ -18,12 +18,10 @@ public class SpaceEngine : MonoBehaviour
             // The length of `direction` sets how far the target sits from the engine.
             engineTarget.transform.position = transform.position + (Vector3)direction;
 
-            float angle = 0;
-
             Vector3 relativePos = transform.InverseTransformPoint(engineTarget.transform.position);
             // Angle from the local up axis. Example: a target to the local right gives 90, and
             // rotating by -90 turns up toward it.
-            angle = Mathf.Atan2(relativePos.x, relativePos.y) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(relativePos.x, relativePos.y) * Mathf.Rad2Deg;
             transform.Rotate(0, 0, -angle);
         }
     }

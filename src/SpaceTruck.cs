@@ -60,7 +60,7 @@ public class SpaceTruck : Singleton<SpaceTruck> {
         rb.AddForce(move * impulse);
     }
 
-    void OnStartControll(System.Object arg)
+    void OnStartControll(object arg)
     {
         // Cancels a running slow-down so that fresh input is not pulled back toward zero by the
         // lerp.
@@ -99,12 +99,12 @@ public class SpaceTruck : Singleton<SpaceTruck> {
         }
     }
 
-    void OnStopControll(System.Object arg)
+    void OnStopControll(object arg)
     {
         StartCoroutine(coStopTruck());
     }
 
-    void OnUpdateControll(System.Object arg)
+    void OnUpdateControll(object arg)
     {
         Vector2 move = (Vector2)arg;
         

@@ -14,11 +14,11 @@ public class StarsCountMsg : MonoBehaviour {
     void Show()
     {
         int inAll = WorldsSceneUI.instance.countStars2UnlockUnderwater;
-        int i = PlayerData.AllPlayerStarsCount();
+        int playerStars = PlayerData.AllPlayerStarsCount();
 
         Text t = GetComponent<Text>();
         t.text = Localizator.instance.GetText("Your should have at least") + " " + inAll.ToString() + " " + Localizator.instance.GetText("stars") + "! \r\n" + 
-            Localizator.instance.GetText("Your needs further")+ " " + (inAll - i).ToString() +"!";
+            Localizator.instance.GetText("Your needs further")+ " " + (inAll - playerStars).ToString() +"!";
     }
 
     /// <summary>

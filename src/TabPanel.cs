@@ -83,14 +83,13 @@ public class TabPanel : MonoBehaviour
 
     string BuildAskBuyStarsMessage()
     {
-        string msq = Localizator.instance.GetText("Your do not have enought");
-        int req = acssessQuest;
-        int diff = req - (PlayerData.AllPlayerStarsCount());
+        string msg = Localizator.instance.GetText("Your do not have enought");
+        int diff = acssessQuest - (PlayerData.AllPlayerStarsCount());
 
         // &1 takes the gold star count and &2 the shortfall.
-        msq = msq.Replace("&1", PlayerData.goldStars.ToString());
-        msq = msq.Replace("&2", diff.ToString());
-        return msq;
+        msg = msg.Replace("&1", PlayerData.goldStars.ToString());
+        msg = msg.Replace("&2", diff.ToString());
+        return msg;
     }
 
     string BuildErrorStarsMessage()

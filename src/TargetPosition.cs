@@ -36,18 +36,18 @@ public class TargetPosition : MonoBehaviour {
             target = obj.transform;
         }
 
-            // The local shadows the field, and this.estimate is the tolerance. With 0.2, an offset
-            // of (0.1, 0.15) is inside and (0.25, 0) is outside; z is ignored.
-            Vector3 estimate = target.position - myPosition;
+        // estimate is the tolerance. With 0.2, an offset of (0.1, 0.15) is inside and (0.25, 0)
+        // is outside; z is ignored.
+        Vector3 offset = target.position - myPosition;
 
-        if(Mathf.Abs(estimate.x)< this.estimate && Mathf.Abs(estimate.y) < this.estimate && !trigger)
+        if(Mathf.Abs(offset.x)< estimate && Mathf.Abs(offset.y) < estimate && !trigger)
         {
             EventManager.SetEvent(eOnTarget, null);
             dotedView.color = colorOnTarget;
             trigger = true;
         }
 
-        if (Mathf.Abs(estimate.x) >= this.estimate || Mathf.Abs(estimate.y) >= this.estimate)
+        if (Mathf.Abs(offset.x) >= estimate || Mathf.Abs(offset.y) >= estimate)
         {
             if(trigger == true)
             {

@@ -36,12 +36,12 @@ public class WorldsSceneUI : Singleton<WorldsSceneUI>
     /// </summary>
     string BuildErrorStarsMessage()
     {
-        int counrOpenGame = countStars2UnlockUnderwater;
+        int countStarsToOpen = countStars2UnlockUnderwater;
         if (curWorld == LevelsWorlds.space)
-            counrOpenGame = countStars2UnlockSpace;
-        int countStarNeedForOpenWorlds = counrOpenGame - PlayerData.AllPlayerStarsCount();
+            countStarsToOpen = countStars2UnlockSpace;
+        int countStarNeedForOpenWorlds = countStarsToOpen - PlayerData.AllPlayerStarsCount();
         string sMesg = Localizator.instance.GetText("Your should have at least");
-        sMesg = sMesg.Replace("&1", counrOpenGame.ToString());
+        sMesg = sMesg.Replace("&1", countStarsToOpen.ToString());
         return sMesg.Replace("&2", countStarNeedForOpenWorlds.ToString());
     }
 
@@ -52,10 +52,10 @@ public class WorldsSceneUI : Singleton<WorldsSceneUI>
     string BuildAskBuyStarsMessage()
     {
         string sMesg = Localizator.instance.GetText("Your do not have enought");
-        int counrOpenGame = countStars2UnlockUnderwater;
+        int countStarsToOpen = countStars2UnlockUnderwater;
         if (curWorld == LevelsWorlds.space)
-            counrOpenGame = countStars2UnlockSpace;
-        int countStarNeedForOpenWorlds = counrOpenGame - PlayerData.AllPlayerStarsCount();
+            countStarsToOpen = countStars2UnlockSpace;
+        int countStarNeedForOpenWorlds = countStarsToOpen - PlayerData.AllPlayerStarsCount();
         sMesg = sMesg.Replace("&1", PlayerData.goldStars.ToString());
         return sMesg.Replace("&2", countStarNeedForOpenWorlds.ToString());
     }

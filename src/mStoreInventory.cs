@@ -40,10 +40,10 @@ public class mStoreInventory
     public mStoreInventory()
     {
         items = new Dictionary<string, int>();
-        items.Add(mStoreInventory.SHOP_PACK_0_ID, mStoreInventory.SHOP_PACK_0_COUNT);
-        items.Add(mStoreInventory.SHOP_PACK_1_ID, mStoreInventory.SHOP_PACK_1_COUNT);
-        items.Add(mStoreInventory.SHOP_PACK_2_ID, mStoreInventory.SHOP_PACK_2_COUNT);
-        items.Add(mStoreInventory.SHOP_PACK_3_ID, mStoreInventory.SHOP_PACK_3_COUNT);
-        items.Add(mStoreInventory.SHOP_PACK_4_ID, mStoreInventory.SHOP_PACK_4_COUNT);
+        items.Add(SHOP_PACK_0_ID, SHOP_PACK_0_COUNT);
+        items.Add(SHOP_PACK_1_ID, SHOP_PACK_1_COUNT);
+        items.Add(SHOP_PACK_2_ID, SHOP_PACK_2_COUNT);
+        items.Add(SHOP_PACK_3_ID, SHOP_PACK_3_COUNT);
+        items.Add(SHOP_PACK_4_ID, SHOP_PACK_4_COUNT);
     }
 }

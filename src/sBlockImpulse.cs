@@ -7,8 +7,8 @@ public class sBlockImpulse : MonoBehaviour
 	    void Start () {
         // Needs a Rigidbody2D on the same object. Converting to Vector2 drops the z of
         // startVelocity.
-        Rigidbody2D rigit = GetComponent<Rigidbody2D>();
-        rigit.velocity = startVelocity;
+        Rigidbody2D body = GetComponent<Rigidbody2D>();
+        body.velocity = startVelocity;
 	}
 	
 }

@@ -34,8 +34,7 @@ public class SaveGameObject {
 	public void AddPoints(List<Vector3> vPoints) {
 		points = new List<LinePoint>();
 		foreach (Vector3 point in vPoints) {
-			Vector3 v = point;
-			points.Add(new LinePoint(v.x, v.y));
+			points.Add(new LinePoint(point.x, point.y));
 		}
 	}
 
@@ -91,7 +90,6 @@ public class SaveGameManager {
 
 	public SaveGameManager() {
 		savedData = new SavedLevelData();
-		GameObject[] allLevelObjects = GameObject.FindGameObjectsWithTag("LevelShape");
 	}
 
 	/// <summary>
@@ -224,7 +222,7 @@ public class SaveGameManager {
 		UpdateObjectsData();
 
 		byte[] bData = ObjectToByteArray(savedData);
-		return System.Convert.ToBase64String(bData);
+		return Convert.ToBase64String(bData);
 	}
 
 	private GameObject FindObjectById(long id) {
@@ -260,7 +258,7 @@ public class SaveGameManager {
 	/// RestoreTransform skips.
 	/// </summary>
 	public void FromString(string sData) {
-		byte[] bData = System.Convert.FromBase64String(sData);
+		byte[] bData = Convert.FromBase64String(sData);
 		SavedLevelData data = (SavedLevelData)ByteArrayToObject(bData);
 		Debug.Log("FromString  = " + data.playObjects.Count);
 		foreach (SaveGameObject sgo in data.playObjects) {
@@ -276,7 +274,7 @@ public class SaveGameManager {
 	}
 
 	// Convert an object to a byte array
-	private byte[] ObjectToByteArray(System.Object obj) {
+	private byte[] ObjectToByteArray(object obj) {
 		// A null object yields null instead of an empty array.
 		if (obj == null)
 			return null;
@@ -294,8 +292,6 @@ public class SaveGameManager {
 		binForm.Binder = new SavedLevelDataBinder();
 		memStream.Write(arrBytes, 0, arrBytes.Length);
 		memStream.Seek(0, SeekOrigin.Begin);
-		object obj = (object)binForm.Deserialize(memStream);
-		
-		return obj;
+		return binForm.Deserialize(memStream);
 	}
 }
