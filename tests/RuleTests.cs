@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules and error paths the jobs rest on.
+/// The rules and error paths the gameplay rests on.
 /// </summary>
 public class RuleTests : GameTest
 {

@@ -11,9 +11,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game, run through the host's scenes as a player would.
+/// One test for each thing the game does, run through the host's scenes as a player would.
 /// </summary>
-public class JobTests : GameTest
+public class GameplayTests : GameTest
 {
 	[Fact]
 	public void StartMenuTogglesMusicRatesAndAsksToExit()
