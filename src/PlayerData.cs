@@ -43,7 +43,7 @@ public class PlayerData {
 		}
 		set {
 			_isRated = value;
-			PlayerPrefs.SetInt (PlayerData.isRatedTag, _isRated ? 1 : 0);
+			PlayerPrefs.SetInt (isRatedTag, _isRated ? 1 : 0);
 		}
 	}
 	private static bool _isAds;
@@ -53,7 +53,7 @@ public class PlayerData {
 		}
 		set {
 			_isAds = value;
-			PlayerPrefs.SetInt (PlayerData.isAdsTag, _isAds ? 1 : 0);
+			PlayerPrefs.SetInt (isAdsTag, _isAds ? 1 : 0);
 		}
 	}
 	private static bool _isHaveBilling;
@@ -63,7 +63,7 @@ public class PlayerData {
 		}
 		set {
 			_isHaveBilling = value;
-			PlayerPrefs.SetInt (PlayerData.isHaveBillingTag, _isHaveBilling ? 1 : 0);
+			PlayerPrefs.SetInt (isHaveBillingTag, _isHaveBilling ? 1 : 0);
 		}
 	}
 	private static bool _isMusik;
@@ -73,7 +73,7 @@ public class PlayerData {
 		}
 		set {
 			_isMusik = value;
-			PlayerPrefs.SetInt (PlayerData.isMusikTag, _isMusik ? 1 : 0);
+			PlayerPrefs.SetInt (isMusikTag, _isMusik ? 1 : 0);
 		}
 	}
 	private static bool _isSound;
@@ -83,7 +83,7 @@ public class PlayerData {
 		}
 		set {
 			_isSound = value;
-			PlayerPrefs.SetInt (PlayerData.isSoundTag, _isSound ? 1 : 0);
+			PlayerPrefs.SetInt (isSoundTag, _isSound ? 1 : 0);
 		}
 	}
 	private static bool _isMagnifier;
@@ -93,7 +93,7 @@ public class PlayerData {
 		}
 		set {
 			_isMagnifier = value;
-			PlayerPrefs.SetInt (PlayerData.isMagnifierTag, _isMagnifier ? 1 : 0);
+			PlayerPrefs.SetInt (isMagnifierTag, _isMagnifier ? 1 : 0);
 		}
 	}
 	private static int _goldStars;
@@ -114,7 +114,7 @@ public class PlayerData {
 		}
 		set {
 			_isUWLock = value;
-			PlayerPrefs.SetInt (PlayerData.isUWLockTag, _isUWLock ? 1 : 0);
+			PlayerPrefs.SetInt (isUWLockTag, _isUWLock ? 1 : 0);
 		}
 	}
 	private static bool _isSpaceLock;
@@ -124,7 +124,7 @@ public class PlayerData {
 		}
 		set {
 			_isSpaceLock = value;
-			PlayerPrefs.SetInt (PlayerData.isSpaceLockTag, _isSpaceLock ? 1 : 0);
+			PlayerPrefs.SetInt (isSpaceLockTag, _isSpaceLock ? 1 : 0);
 		}
 	}
 	private static bool _isSQuestLock;
@@ -134,7 +134,7 @@ public class PlayerData {
 		}
 		set {
 			_isSQuestLock = value;
-			PlayerPrefs.SetInt (PlayerData.isSQuestLockTag, _isSQuestLock ? 1 : 0);
+			PlayerPrefs.SetInt (isSQuestLockTag, _isSQuestLock ? 1 : 0);
 		}
 	}
 	private static int _newInfoMoreGames;
@@ -150,7 +150,7 @@ public class PlayerData {
 		set {
 			if (value == true) {
 				_newInfoMoreGames = newInfoMoreGamesid;
-				PlayerPrefs.SetInt (PlayerData.newInfoMoreGamesTag, _newInfoMoreGames);
+				PlayerPrefs.SetInt (newInfoMoreGamesTag, _newInfoMoreGames);
 			}
 		}
 	}
